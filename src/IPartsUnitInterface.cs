@@ -1,15 +1,18 @@
 using System;
 using System.Windows;
 
-// 部品ペイン用I/F
-
-interface IPartsUnitInterface
+namespace チケットクリエーター
 {
-    // 初期化
-    void SetInitial(Object main, int lable, int parts, int type);
+    // 部品ペイン用I/F
 
-    /// <summary>
-    /// Draws the part that SetInitial assigned.
-    /// </summary>
-    void Paint();
+    interface IPartsUnitInterface
+    {
+        // 初期化
+        void SetInitial(Object main, int lable, int parts, int type);
+
+        /// <summary>
+        /// Draws the part that SetInitial assigned.
+        /// </summary>
+        void Paint();
+    }
 }

@@ -2,39 +2,42 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-// 部品設定パネル用I/F
-
-interface SetPanelInterface
+namespace チケットクリエーター
 {
-    // 初期化
-    void SetInitial(Object main, int lable, int parts, int type);
+    // 部品設定パネル用I/F
 
-    /// <summary>
-    /// Fills the panel's controls from the stored part data.
-    /// </summary>
-    void SetData();
-
-    /// <summary>
-    /// Reloads the location fields from the part's current position.
-    /// </summary>
-    void SetLocation();
-
-    /// <summary>
-    /// Recomputes the location limits that the location fields allow.
-    /// </summary>
-    void SetLocationMax();
-
-    // プロパティ
-    int PartsType
+    interface SetPanelInterface
     {
-        get;
-        set;
+        // 初期化
+        void SetInitial(Object main, int lable, int parts, int type);
+
+        /// <summary>
+        /// Fills the panel's controls from the stored part data.
+        /// </summary>
+        void SetData();
+
+        /// <summary>
+        /// Reloads the location fields from the part's current position.
+        /// </summary>
+        void SetLocation();
+
+        /// <summary>
+        /// Recomputes the location limits that the location fields allow.
+        /// </summary>
+        void SetLocationMax();
+
+        // プロパティ
+        int PartsType
+        {
+            get;
+            set;
+        }
+
+        // 変更通知
+        event RoutedPropertyChangedEventHandler<int> ValueChanged;
+
+        // 移動量通知
+        event RoutedPropertyChangedEventHandler<int> LocationChanged;
+
     }
-
-    // 変更通知
-    event RoutedPropertyChangedEventHandler<int> ValueChanged;
-
-    // 移動量通知
-    event RoutedPropertyChangedEventHandler<int> LocationChanged;
-
 }

@@ -137,4 +137,29 @@ namespace チケットクリエーター
             }
         }
     }
+
+    /// <summary>
+    /// One paper size of the combo box: ID, name, and width and height in mm. The combo box
+    /// shows the name.
+    /// </summary>
+    public class SheetType
+    {
+        public int ID { get; }
+        public string Name { get; }
+        public int Width { get; }
+        public int Hight { get; }
+
+        public SheetType(int id, string name, int width, int hight)
+        {
+            ID = id;
+            Name = name;
+            Width = width;
+            Hight = hight;
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
 }

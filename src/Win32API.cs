@@ -9,6 +9,7 @@ namespace チケットクリエーター
     {
         private const int SW_SHOWNORMAL = 1;                       //SetWindowPlacementで使う。通常(最大化されていない)ウインドウの状態
         private const int SW_SHOWMINIMIZED = 2;                    //SetWindowPlacementで使う。ウインドウは最大化されていない状態で最小化（アイコン化）されている
+        public const int GWL_STYLE = -16;                          //GetWindowLong/SetWindowLongで使う。ウインドウスタイル
 
         [DllImport("user32.dll")]
         public static extern uint SetWindowLong(IntPtr hWnd, int index, uint dwLong);

@@ -156,6 +156,36 @@ namespace チケットクリエーター
             e.Handled = true;
         }
 
+        private void CommandBinding_Executed(object sender, System.Windows.Input.ExecutedRoutedEventArgs e)
+        {
+            PrintDialog dlg = new PrintDialog();
+            // 用紙サイズはシートの設定から
+            SheetClass.PageSizeSet(sheetNo, sheetWidth, sheetHight, dlg.PrintTicket);
+            if (dlg.ShowDialog() == false)
+            {
+                return;
+            }
+            if (docViewer.Document == null) { return; }
+
+            System.Windows.Xps.XpsDocumentWriter xpsWriter = System.Printing.PrintQueue.CreateXpsDocumentWriter(dlg.PrintQueue);
+
+            // 印刷ダイアログで選ばれた設定を使う
+            xpsWriter.WritingPrintTicketRequired += (sender1, args) =>
+            {
+                if (args.CurrentPrintTicketLevel == PrintTicketLevel.FixedDocumentSequencePrintTicket)
+                    args.CurrentPrintTicket = dlg.PrintTicket;
+            };
+
+            try
+            {
+                xpsWriter.Write(docViewer.Document.DocumentPaginator);
+            }
+            catch (System.IO.IOException)
+            {
+                MessageBox.Show("印刷できる状態になっていません。");
+            }
+        }
+
         private void Window_Closing(object sender, CancelEventArgs e) 
         {
             // This saves the placement and zoom that Window_SourceInitialized reads back.
