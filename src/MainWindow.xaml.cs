@@ -45,6 +45,7 @@ namespace チケットクリエーター
             InitializeComponent();
             CurrentLabelNo = 0;
             currentFileName = "";
+            CreateTabMenu();
 
             try
             {
@@ -171,6 +172,9 @@ namespace チケットクリエーター
                 
                 mainWnd3.mainWindow = this;
                 mainWnd3.labelNo = CurrentLabelNo;
+                // The canvas takes the label's size before the expanders, whose panels limit sizes
+                // by the canvas width.
+                LabelSizeSet();
                 // The panel objects are rebuilt before the expanders, which list the parts of the
                 // current label.
                 panel.ObjectReset();
@@ -179,8 +183,7 @@ namespace チケットクリエーター
 
                 // ラベル描画
                 panel.Painting();
-                // This sizes the canvas from the label size. The zoom below depends on that
-                // height.
+                // The zoom below depends on the canvas height set from the label size.
                 LabelValueChanged();
 
                 // タブ作成
@@ -189,8 +192,9 @@ namespace チケットクリエーター
 
                 // ズーム設定
                 double dZoom = setting.GetDoubleValue("zoom", "200");
-                // Setting the slider raises ZoomSlider1_ValueChanged, which sizes the view from
-                // the canvas height that has just been set.
+                // A zoom other than the slider's raises ZoomSlider1_ValueChanged, which sizes the
+                // view from the canvas height that has just been set; LabelSizeSet sized it for
+                // the slider's own value.
                 zoomSlider1.Value = dZoom;
                 // This is reset so the setup steps above do not leave the design marked as
                 // changed.
@@ -233,20 +237,7 @@ namespace チケットクリエーター
         {
             try
             {
-                // ラベルサイズ
-                int nType, nPaper, nCol;
-                parts.GetSheetSize(out nType, out nPaper, out nCol);
-                int nW, nH;
-                parts.GetLabelSize(CurrentLabelNo, out nW, out nH);
-                // Label sizes are in millimetres and are converted to canvas dots.
-                panel.canvas1.Width = SheetClass.MillitoDot(nW);
-                panel.canvas1.Height = SheetClass.MillitoDot(nH);
-                // ラベルの色
-                string strColor = parts.GetSheetColor();
-                // An unreadable colour name gives a black background, because GetBrush returns
-                // black.
-                Brush brush = GetBrush(strColor);
-                panel.canvas1.Background = brush;
+                LabelSizeSet();
 
                 // 再描画
                 panel.Painting();
@@ -257,6 +248,26 @@ namespace チケットクリエーター
             {
                 MessageBox.Show(" [FFF5] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
+        }
+
+        // ラベルのサイズと色をキャンバスに、キャンバスの高さをビューに
+        private void LabelSizeSet()
+        {
+            // ラベルサイズ
+            int nType, nPaper, nCol;
+            parts.GetSheetSize(out nType, out nPaper, out nCol);
+            int nW, nH;
+            parts.GetLabelSize(CurrentLabelNo, out nW, out nH);
+            // Label sizes are in millimetres and are converted to canvas dots.
+            panel.canvas1.Width = SheetClass.MillitoDot(nW);
+            panel.canvas1.Height = SheetClass.MillitoDot(nH);
+            // ラベルの色
+            string strColor = parts.GetSheetColor();
+            // An unreadable colour name gives a black background, because GetBrush returns
+            // black.
+            Brush brush = GetBrush(strColor);
+            panel.canvas1.Background = brush;
+            ZoomRefresh();
         }
 
         // ガイド線の変更
@@ -275,8 +286,8 @@ namespace チケットクリエーター
                 {
                     return;
                 }
-                // The guide index matches the combo box order: 0 none, 1 for 1mm, 2 for 5mm, 3 for
-                // 10mm.
+                // The guide index matches the combo box order: 0 none, 1 centre lines, 2 thirds,
+                // 3, 4 and 5 a 3, 5 or 10 mm grid.
                 panel.guidLine = nSel;
                 panel.Painting();
             }
@@ -290,6 +301,11 @@ namespace チケットクリエーター
         //　ズームレベルの変更
         private void ZoomSlider1_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
+            // InitializeComponent sets the slider before the canvas exists.
+            if (panel == null)
+            {
+                return;
+            }
             try
             {
                 double dH = panel.canvas1.Height;
@@ -355,8 +371,9 @@ namespace チケットクリエーター
         //　ズームレベルの再設定
         public void ZoomRefresh()
         {
+            // Setting the slider to its own value raises nothing, so the view is sized here.
             double dWork = zoomSlider1.Value;
-            zoomSlider1.Value = dWork;
+            ZoomSlider1_ValueChanged(zoomSlider1, new RoutedPropertyChangedEventArgs<double>(dWork, dWork));
         }
 
         #endregion
@@ -486,6 +503,7 @@ namespace チケットクリエーター
 
                     mainWnd3.mainWindow = this;
                     mainWnd3.labelNo = CurrentLabelNo;
+                    LabelSizeSet();
                     panel.ObjectReset();
                     mainWnd3.CreateExpnder();
 
@@ -694,6 +712,8 @@ namespace チケットクリエーター
                 panel.SetInitial(this, CurrentLabelNo, -1);
                 mainWnd2.mainWnd2_2.labelNo = CurrentLabelNo;
                 mainWnd2.mainWnd2_2.DataSet();
+                // The canvas takes the size of the label now shown.
+                LabelSizeSet();
                 panel.ObjectReset();
 
                 mainWnd3.mainWindow = this;
@@ -710,6 +730,28 @@ namespace チケットクリエーター
             {
                 MessageBox.Show(" [FF13] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
+        }
+
+        // ラベルタブのメニュー
+        private void CreateTabMenu()
+        {
+            tabMenu = new ContextMenu();
+            // Opening the menu selects the tab it was opened on.
+            tabMenu.Opened += LabelTabMenu0_Click;
+
+            MenuItem menu1 = new MenuItem();
+            menu1.Header = "挿入";
+            menu1.Click += LabelTabMenu1_Click;
+            MenuItem menu2 = new MenuItem();
+            menu2.Header = "複製";
+            menu2.Click += LabelTabMenu2_Click;
+            MenuItem menu3 = new MenuItem();
+            menu3.Header = "削除";
+            menu3.Click += LabelTabMenu3_Click;
+
+            tabMenu.Items.Add(menu1);
+            tabMenu.Items.Add(menu2);
+            tabMenu.Items.Add(menu3);
         }
 
         private void LabelTabMenu0_Click(object sender, RoutedEventArgs e)
@@ -932,7 +974,7 @@ namespace チケットクリエーター
                 menuParts9.IsEnabled = false;
                 menuParts12.IsEnabled = false;
             }
-            // temp.dataがあれば貼付け有効
+            // コピーした部品があれば貼付け有効
             menuParts2.IsEnabled = parts.IsPartsTemp();
         }
 

@@ -465,7 +465,8 @@ namespace チケットクリエーター
 
         private void Menu12_Click(object sender, RoutedEventArgs e)
         {
-            if (_exp[2] == null)
+            // Saving needs one part.
+            if (_exp[1] == null)
             {
                 return;
             }
