@@ -690,12 +690,7 @@ namespace チケットクリエーター
         static int Int(string s)
         {
             int n;
-            if (int.TryParse(s, NumberStyles.Integer, inv, out n))
-            {
-                return n;
-            }
-            double d = Dbl(s);
-            return (d > int.MinValue && d < int.MaxValue) ? (int)d : 0;
+            return int.TryParse(s, NumberStyles.Integer, inv, out n) ? n : 0;
         }
 
         static double Dbl(string s)

@@ -9,7 +9,6 @@ namespace チケットクリエーター
     public partial class SetPanel31 : UserControl, SetPanelInterface
     {
         public MainWindow mainWindow;
-        private double LabelWidth;
 
         public int PartsNo { get; set; }
         public int LabelNo { get; set; }
@@ -173,9 +172,8 @@ namespace チケットクリエーター
         {
             posBox.SetLocationMax();
 
-            LabelWidth = mainWindow.panel.canvas1.Width;
             double oldData = slider1.Value;
-            slider1.Maximum = (int)(LabelWidth + 60);
+            slider1.Maximum = (int)(mainWindow.panel.canvas1.Width + 60);
 
             // 最大値で切り詰められたら、その大きさを保存する
             if (oldData > slider1.Value)
