@@ -487,6 +487,8 @@ namespace チケットクリエーター
         private void CommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             System.Windows.Controls.PrintDialog dlg = new System.Windows.Controls.PrintDialog();
+            // 用紙サイズは選ばれた用紙から
+            SheetClass.PageSizeSet(sheetNo, sheetWidth, sheetHight, dlg.PrintTicket);
             if (dlg.ShowDialog() == false)
             {
                 return;
