@@ -80,7 +80,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FFF1] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFF1] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -202,7 +202,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FFF4] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFF4] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
         }
@@ -246,7 +246,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FFF5] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFF5] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -293,7 +293,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FFF6] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFF6] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
         }
@@ -324,7 +324,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FFF7] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFF7] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -364,7 +364,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FFF9] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FFF9] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -470,7 +470,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF80] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF80] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         //　Open
@@ -514,7 +514,7 @@ namespace チケットクリエーター
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(" [FF81] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(" [FF81] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
         }
@@ -567,7 +567,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF82] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF82] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
             // Without such a part, the proposed name is the current file name. For a design that
@@ -640,7 +640,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF11] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF11] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -688,7 +688,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF12] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF12] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return new TabItem();
         }
@@ -728,7 +728,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF13] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF13] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -773,7 +773,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF14] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF14] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -858,7 +858,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF15] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF15] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -883,7 +883,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF16] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF16] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -909,7 +909,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF16] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF16] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return 1;
         }
@@ -943,7 +943,7 @@ namespace チケットクリエーター
             }
             catch (Exception ex)
             {
-                MessageBox.Show(" [FF17] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF17] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return -1;
         }

@@ -104,7 +104,7 @@ namespace チケットクリエーター
       catch (Exception ex)
       {
 
-        MessageBox.Show(" [FF41] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+        MessageBox.Show(" [FF41] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
 
 
       }
@@ -260,7 +260,7 @@ namespace チケットクリエーター
       }
       catch(Exception ex)
       {
-        MessageBox.Show(" [FF42] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+        MessageBox.Show(" [FF42] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
       }
 
     }
@@ -478,7 +478,7 @@ namespace チケットクリエーター
       catch(Exception ex)
       {
 
-        MessageBox.Show(" [FF44] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+        MessageBox.Show(" [FF44] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
 
       }
     }
@@ -529,7 +529,7 @@ namespace チケットクリエーター
       }
       catch(Exception ex)
       {
-        MessageBox.Show(" [FF46] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+        MessageBox.Show(" [FF46] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
       }
 
     }
@@ -663,7 +663,7 @@ namespace チケットクリエーター
       }
       catch(Exception ex)
       {
-        MessageBox.Show(" [FF48] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+        MessageBox.Show(" [FF48] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
       }
 
     }
@@ -718,7 +718,7 @@ namespace チケットクリエーター
       }
       catch(Exception ex)
       {
-        MessageBox.Show(" [FF4A] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+        MessageBox.Show(" [FF4A] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
       }
     }
 
@@ -756,7 +756,7 @@ namespace チケットクリエーター
       catch(Exception ex)
       {
 
-        MessageBox.Show(" [FF4B] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+        MessageBox.Show(" [FF4B] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
 
 
       }
@@ -804,7 +804,7 @@ namespace チケットクリエーター
           }
           catch(Exception ex)
           {
-            MessageBox.Show(" [FF4C] " + ex.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+            MessageBox.Show(" [FF4C] " + ex.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             // After an error, the scan moves on to the next slot. After a match, the break below
             // ends it.
             continue;

@@ -82,11 +82,14 @@ namespace チケットクリエーター
                 color1.SelectColor(name1);
                 string name2 = mainWindow.parts.GetGuidLineColor();
                 color2.SelectColor(name2);
+                // The loaded pair is what color_SelectionChanged compares a new choice with.
+                colorName1 = name1;
+                colorName2 = name2;
 
             }
             catch (Exception err)
             {
-                MessageBox.Show(" [FF30] " + err.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF30] " + err.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             // Restored after the catch as well, so a failed load does not leave all handlers
             // ignoring input.
@@ -135,7 +138,7 @@ namespace チケットクリエーター
             }
             catch (Exception err)
             {
-                MessageBox.Show(" [FF32] " + err.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF32] " + err.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             interrupt = true;
 
@@ -164,7 +167,7 @@ namespace チケットクリエーター
             }
             catch (Exception err)
             {
-                MessageBox.Show(" [FF34] " + err.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF34] " + err.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -193,7 +196,7 @@ namespace チケットクリエーター
             }
             catch (Exception err)
             {
-                MessageBox.Show(" [FF33] " + err.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF33] " + err.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -220,7 +223,7 @@ namespace チケットクリエーター
             }
             catch (Exception err)
             {
-                MessageBox.Show(" [FF35] " + err.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(" [FF35] " + err.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 

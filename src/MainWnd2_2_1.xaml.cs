@@ -246,15 +246,21 @@ namespace チケットクリエーター
             MainWnd2_2_2 win = new MainWnd2_2_2();
             win.Owner = this;
 
-            win.SetData(name, ww, hh, xl, xr, yt, yb, c1, c2);
+            BinderInfo info = (BinderInfo)listBox.Items[n];
+            win.SetData(name, info.ww, info.hh, info.xl, info.xr, info.yt, info.yb, info.C1, info.C2);
 
             if (win.ShowDialog() == true)
             {
                 win.GetData(out name, out ww, out hh, out xl, out xr, out yt, out yb, out c1, out c2);
 
-                // The edited entry is removed before re-adding, so the duplicate-name check used
-                // by add is skipped here; an edit that keeps its own name would otherwise collide
-                // with itself.
+                // Only another entry's name is a duplicate; an edit that keeps its own name does
+                // not collide with itself, since the edited entry is removed before re-adding.
+                int pos = binder.GetPos(name);
+                if (pos >= 0 && pos != n)
+                {
+                    MessageBox.Show("同じ名前が登録されています", "登録", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    return;
+                }
                 binder.binderData.RemoveAt(n);
 
                 binder.Add(name, ww, hh, xl, xr, yt, yb, c1, c2);

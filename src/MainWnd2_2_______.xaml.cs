@@ -47,6 +47,9 @@ namespace チケットクリエーター
             mainWindow.parts.GetLabelSize(labelNo, out x, out y);
             width1.Value = x;
             width2.Value = y;
+            // The loaded size is what Integer1UpDown_ValueChanged compares an edit with.
+            ww = x;
+            hh = y;
 
             mainWindow.parts.GetLabeCutData(labelNo, out c1, out c2, out c3);
             comboBox1.SelectedIndex = c1;

@@ -101,7 +101,7 @@ namespace チケットクリエーター
             }
             catch (Exception exp)
             {
-                System.Windows.MessageBox.Show(" [FF80] " + exp.Data.ToString(), "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
+                System.Windows.MessageBox.Show(" [FF80] " + exp.Message, "Error Message ", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 

@@ -66,6 +66,7 @@ namespace チケットクリエーター
             for (int i = 1; i < _exp.Length; i++)
             {
                 _exp[i] = null;
+                _set[i] = null;
                 viewer.RowDefinitions[i - 1].MinHeight = 0;
             }
 
@@ -288,11 +289,11 @@ namespace チケットクリエーター
         }
         /// <summary>
         /// Refreshes the location fields of the open part after its handle moves on the canvas.
-        /// Does nothing when no part is open.
+        /// Does nothing when no part is open or the open part has no settings panel.
         /// </summary>
         public void ThumbChange()
         {
-            if (selectParts < 1)
+            if (selectParts < 1 || _set[selectParts] == null)
             {
                 return;
             }
@@ -311,6 +312,11 @@ namespace チケットクリエーター
                 if (_exp[i] == null)
                 {
                     break;
+                }
+                // A part of a type without a settings panel has only its expander.
+                if (_set[i] == null)
+                {
+                    continue;
                 }
                 SetPanelInterface p;
                 p = (SetPanelInterface)_set[i];

@@ -34,7 +34,9 @@ namespace チケットクリエーター
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Subscribes to the whole window's KeyDown, so Delete works wherever focus is. The
-            // handler is never removed, so loading the control again adds it a second time.
+            // control is loaded again on every repaint, so the handler is removed first to keep
+            // a single subscription.
+            Window.GetWindow(this).KeyDown -= HandleKeyPress;
             Window.GetWindow(this).KeyDown += HandleKeyPress;
         }
         private void HandleKeyPress(object sender, System.Windows.Input.KeyEventArgs e)
@@ -228,7 +230,7 @@ namespace チケットクリエーター
 
                 if (type == 42)     // QR code
                 {
-                    double w1 = w + (int)e.VerticalChange + 0.1;
+                    double w1 = w + (int)(e.VerticalChange + 0.1);
                     double y1 = y + (int)e.VerticalChange * 0.5;
                     double x1 = x + (int)e.VerticalChange * -0.5;
 
@@ -287,7 +289,7 @@ namespace チケットクリエーター
                 {
                     if (e.HorizontalChange > 0)
                     {
-                        double h1 = h + (int)e.HorizontalChange + -1;
+                        double h1 = h + (int)e.HorizontalChange;
                         double x1 = x + (int)(e.HorizontalChange * 0.5);
                         double y1 = y + (int)(e.HorizontalChange * -0.5);
 
@@ -295,7 +297,7 @@ namespace チケットクリエーター
                     }
                     else
                     {
-                        double h1 = h + (int)e.HorizontalChange + -1;
+                        double h1 = h + (int)e.HorizontalChange;
                         double x1 = x + (int)(e.HorizontalChange * 1.1);
                         double y1 = y + (int)(e.HorizontalChange * -1.1);
 
