@@ -94,7 +94,7 @@ namespace チケットクリエーター
 				return;
 			}
 			textData = mainWindow.parts.GetBase64Data(LabelNo, PartsNo, 2);
-			//枠線の色
+			//文字の色
 			String str = mainWindow.parts.GetStringData(LabelNo, PartsNo, 3);
 			if (str != brush1String)
 			{
@@ -188,7 +188,8 @@ namespace チケットクリエーター
 				// attributes or opacity string changed, so an unchanged part reuses the cached
 				// converters and metrics.
 				gtfJP = new GlyphTypeface(fontUri, fontStyle);
-				WaterTrans.TypeLoader.TypefaceInfo tf = new WaterTrans.TypeLoader.TypefaceInfo(gtfJP.GetFontStream(), idx);
+				WaterTrans.TypeLoader.TypefaceInfo tf;
+				using (var stream = gtfJP.GetFontStream()) tf = new WaterTrans.TypeLoader.TypefaceInfo(stream, idx);
 				// Vertical parts load only the vert/vrt2/vhal/vpal tables and the other types only
 				// halt/palt, so a part must keep one type across calls or the other tables stay
 				// unset.
@@ -205,10 +206,10 @@ namespace チケットクリエーター
 					palt = tf.GetProportionalAdjustmentMetrics(false);
 				}
 			}
-			//影の太さ
+			//縁取りの太さ
 			thickness = mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 9);
 
-			//塗りつぶし色
+			//縁取りの色
 			str = mainWindow.parts.GetStringData(LabelNo, PartsNo, 10);
 			if (str != brush2String)
 			{

@@ -144,7 +144,7 @@ namespace チケットクリエーター
                 int face = fontUri.Fragment == "" ? 0 : int.Parse(fontUri.Fragment.Replace("#", ""));
                 gtfJP = new GlyphTypeface(fontUri, fontStyle);
 
-                var typefaceInfo = new TypefaceInfo(gtfJP.GetFontStream(), face);
+                using (var stream = gtfJP.GetFontStream()) { var typefaceInfo = new TypefaceInfo(stream, face); }
             }
 
             thickness = mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 9);
@@ -181,9 +181,8 @@ namespace チケットクリエーター
             // value.
             mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 15, out op, out shadowOpacity);
 
-            // The indexer throws if the font has no glyph for code; GetGlyphIndex would fall back
-            // to a space or glyph 0.
-            var index = gtfJP.CharacterToGlyphMap[code];
+            // A code the font has no glyph for falls back to a space or glyph 0.
+            var index = GetGlyphIndex(gtfJP, code);
             var geo = gtfJP.GetGlyphOutline(index, fontSize, fontSize);
             double x = 0;
             // Advance widths are in em units, so an advance of 0.5 at fontSize 40 gives wd = 20.
@@ -244,7 +243,7 @@ namespace チケットクリエーター
         /// <summary>
         /// Falls back to the space glyph, then to glyph 0, if the character is not in the font.
         /// </summary>
-        private ushort GetGlyphIndex(GlyphTypeface gtf, char c)
+        private ushort GetGlyphIndex(GlyphTypeface gtf, int c)
         {
             int code = c;
             if (gtf.CharacterToGlyphMap.ContainsKey(code))

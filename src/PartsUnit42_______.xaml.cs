@@ -123,9 +123,8 @@ namespace チケットクリエーター
                 if (fontAttribute[1] == '1') { textBlock.FontStyle = FontStyles.Italic; }
             }
             double margin = mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 9);
-            // Unlike PartsUnit41, a margin of 0 leaves the previous margin in place instead of
-            // resetting it.
-            if (margin != 0) { textBlock.Margin = new Thickness(0, margin, 0, -margin); }
+            // As in PartsUnit41, a margin of 0 puts the caption back in its normal position.
+            textBlock.Margin = new Thickness(0, margin, 0, -margin);
             textBlock.Text = text;
         }
 

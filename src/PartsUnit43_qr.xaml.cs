@@ -80,15 +80,15 @@ namespace チケットクリエーター
             if (brushString != brush2String)
             {
                 brush2String = brushString;
-                var black = Colors.Black;
+                var white = Colors.White;
                 var stringList = brushString.Split(',');
                 if (stringList.Length >= 6)
                 {
-                    // The light colour also defaults to black, the same as the dark colour, when
-                    // the string is short.
-                    black = (Color)ColorConverter.ConvertFromString(stringList[1]);
+                    // The light colour defaults to white when the string is short, so the code
+                    // keeps its contrast.
+                    white = (Color)ColorConverter.ConvertFromString(stringList[1]);
                 }
-                bcr.LightColor = black;
+                bcr.LightColor = white;
             }
 
             // Text goes in last, after quiet zone, level and colours are set.

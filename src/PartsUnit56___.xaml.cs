@@ -209,7 +209,8 @@ namespace チケットクリエーター
                 // attributes or the opacity string change, because reading the font stream is
                 // expensive.
                 gtfJP = new GlyphTypeface(fontUri, fontStyle);
-                TypefaceInfo Info = new TypefaceInfo(gtfJP.GetFontStream(), FaceIndex);
+                TypefaceInfo Info;
+                using (var stream = gtfJP.GetFontStream()) Info = new TypefaceInfo(stream, FaceIndex);
                 halt = Info.GetHalfAdjustmentMetrics(false);//空き詰め半角
                 palt = Info.GetProportionalAdjustmentMetrics(false);//プロポーショナル
             }

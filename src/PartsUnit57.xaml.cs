@@ -287,8 +287,8 @@ namespace チケットクリエーター
                     fontIndex = int.Parse(fontUri.Fragment.Replace("#", ""));
                 }
                 gtfJP = new System.Windows.Media.GlyphTypeface(fontUri, fontStyle);
-                System.IO.Stream stream = gtfJP.GetFontStream();
-                TypefaceInfo ti = new TypefaceInfo(stream, fontIndex);
+                TypefaceInfo ti;
+                using (System.IO.Stream stream = gtfJP.GetFontStream()) ti = new TypefaceInfo(stream, fontIndex);
                 // These tables hold per-glyph placement and advance changes, used when the
                 // half-width or proportional flag is on.
                 halt = ti.GetHalfAdjustmentMetrics(false); // ハーフ

@@ -301,7 +301,7 @@ namespace チケットクリエーター
                 if (nMax2 < 0) { nMax2 = 0; }
 
                 // A draw only happens when there are enough numbers to fill both winners and
-                // reserves; otherwise nMax is 0 and no winner pages are produced. With 50 numbers,
+                // reserves; otherwise nMax and nMax2 are 0 and no pages are produced. With 50 numbers,
                 // 10 winners and 5 reserves, the draw goes ahead.
                 if (nMax >= winCount + nMax2)
                 {
@@ -345,6 +345,7 @@ namespace チケットクリエーター
                 else
                 {
                     nMax = 0;
+                    nMax2 = 0;
                 }
 
             }

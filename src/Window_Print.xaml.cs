@@ -64,6 +64,9 @@ namespace チケットクリエーター
             if (nNum < 0 || nNum > 500) nNum = 50;
             int rowCount = h / partH;
             int colCount = w / partW;
+            // As in DataPaint, a label larger than the printable area still takes one cell.
+            if (h < partH) rowCount = 1;
+            if (w < partW) colCount = 1;
             int totalPartsCount = rowCount * colCount;
             int sheetCount = nNum / totalPartsCount;
             if ((nNum % totalPartsCount) != 0) sheetCount++;
@@ -363,7 +366,7 @@ namespace チケットクリエーター
                     CreateBorder(endX + 3, endY, 6, 6, 1, 1, 0, 0);
                     CreateBorder(endX, endY + 3, 6, 6, 1, 1, 0, 0);
                     double y1 = offsetY + (partH);
-                    for (int n1 = 0; n1 <= rowCount - 1; n1++)
+                    for (int n1 = 0; n1 < rowCount - 1; n1++)
                     {
                         CreateLine(startX - 9, startX - 3, y1, y1, 1, 0);
                         CreateLine(endX + 3, endX + 9, y1, y1, 1, 0);

@@ -164,8 +164,9 @@ namespace チケットクリエーター
                     }
                 }
             }
-            catch
+            catch (Exception e)
             {
+                MessageBox.Show(e.Message, Path.GetFileName(Name) + " 保存失敗");
             }
         }
 
@@ -304,8 +305,8 @@ namespace チケットクリエーター
                 // The fragment of a font-collection URI selects the face index, e.g. "#2" becomes
                 // face 2. A URI without a fragment reads face 0.
                 face = fontUri.Fragment == "" ? 0 : int.Parse(fontUri.Fragment.Replace("#", ""));
-                Stream s = glyphs.GetFontStream();
-                TypefaceInfo faceInfo = new TypefaceInfo(s, face);
+                TypefaceInfo faceInfo;
+                using (Stream s = glyphs.GetFontStream()) faceInfo = new TypefaceInfo(s, face);
                 vert = faceInfo.GetVerticalGlyphConverter();
                 vrt2 = faceInfo.GetAdvancedVerticalGlyphConverter();
                 // true reads the vertical metrics and false the horizontal ones.
@@ -313,7 +314,6 @@ namespace チケットクリエーター
                 vpal = faceInfo.GetProportionalAdjustmentMetrics(true);
                 halt = faceInfo.GetHalfAdjustmentMetrics(false);
                 palt = faceInfo.GetProportionalAdjustmentMetrics(false);
-                s.Close();
             }
             catch(System.Exception te)
             {
