@@ -90,7 +90,7 @@ namespace チケットクリエーター
             }
             catch (Exception eg)
             {
-                MessageBox.Show(" [FF40] " + eg.Data.ToString(),
+                MessageBox.Show(" [FF40] " + eg.Message,
  "Error Message ", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
 

@@ -170,7 +170,7 @@ namespace チケットクリエーター
             int faceIndex = source.Fragment == "" ? 0 :
                                             int.Parse(source.Fragment.Replace("#", ""));
             gtfJP = new GlyphTypeface(source, StyleSimulations.None);
-            TypefaceInfo typefaceInfoJP = new TypefaceInfo(gtfJP.GetFontStream(), faceIndex);
+            using (var stream = gtfJP.GetFontStream()) { TypefaceInfo typefaceInfoJP = new TypefaceInfo(stream, faceIndex); }
 
             FontFamily fontFamily = new System.Windows.Media.FontFamily(fName);
 
@@ -205,8 +205,9 @@ namespace チケットクリエーター
             ValueChanged();
         }
         /// <summary>
-        /// Redraws the current page. Code points that the font does not map are shown as a space so
-        /// they cannot be told apart from a real space.
+        /// Redraws the current page. Code points that the font does not map, and every code point
+        /// while no font has been resolved, are shown as a space so they cannot be told apart from
+        /// a real space.
         /// </summary>
         private void ValueChanged()
         {
@@ -215,7 +216,7 @@ namespace チケットクリエーター
             for (int ccou = 0; ccou < 256; ccou++)
             {
                 dd = table[pn] + ccou;
-                if (gtfJP.CharacterToGlyphMap.ContainsKey(dd) == true)
+                if (gtfJP != null && gtfJP.CharacterToGlyphMap.ContainsKey(dd) == true)
                 {
                     string cStr = char.ConvertFromUtf32(dd);
                     txt[ccou].Content = cStr;

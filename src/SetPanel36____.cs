@@ -152,6 +152,13 @@ namespace チケットクリエーター
             string fName = mainWindow.parts.GetStringData(LabelNo, PartsNo, 6);
             textBox1.FontFamily= new System.Windows.Media.FontFamily(fName);
             slider2.Value = mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 9);
+            // Padding keeps the five style flags readable from a short or empty slot 7.
+            string style = mainWindow.parts.GetStringData(LabelNo, PartsNo, 7) + "00000000";
+            checkBox10.IsChecked = style[0] == '1';
+            checkBox11.IsChecked = style[1] == '1';
+            checkBox12.IsChecked = style[2] == '1';
+            checkBox13.IsChecked = style[3] == '1';
+            checkBox14.IsChecked = style[4] == '1';
 
             color2.SetData();
 

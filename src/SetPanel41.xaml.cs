@@ -89,11 +89,13 @@ namespace チケットクリエーター
             this.font.SelectIndex(fontName);
 
             // Slot 8 can be shorter than the fields read here, so eight zeros are appended to make
-            // st[0] and st[1] always indexable; an empty or one-character value reads as
-            // unchecked.
+            // st[0] to st[4] always indexable; an empty or short value reads as unchecked.
             string st = this.mainWindow.parts.GetStringData(LabelNo, PartsNo, 8) + "00000000";
             this.checkBox10.IsChecked = st[0] == '1';
             this.checkBox11.IsChecked = st[1] == '1';
+            this.checkBox12.IsChecked = st[2] == '1';
+            this.checkBox13.IsChecked = st[3] == '1';
+            this.checkBox14.IsChecked = st[4] == '1';
             int t1, t2, t3, t4;
             // Slot 10 is not given a default above, so a new part loads whatever GetIntData yields
             // for it.

@@ -112,12 +112,15 @@ namespace チケットクリエーター
             string fontName = mainWindow.parts.GetStringData(LabelNo, PartsNo, 7);
             font.SelectIndex(fontName);
 
-            // Padding with eight '0' characters keeps s8[0] and s8[1] in range even when slot 8
+            // Padding with eight '0' characters keeps s8[0] to s8[4] in range even when slot 8
             // holds a shorter or empty string.
             string s8 = mainWindow.parts.GetStringData(LabelNo, PartsNo, 8) + "00000000";
 
             checkBox10.IsChecked = s8[0] == '1';
             checkBox11.IsChecked = s8[1] == '1';
+            checkBox12.IsChecked = s8[2] == '1';
+            checkBox13.IsChecked = s8[3] == '1';
+            checkBox14.IsChecked = s8[4] == '1';
 
             int i0;
             int i1;

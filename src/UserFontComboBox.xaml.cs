@@ -140,7 +140,8 @@ namespace チケットクリエーター
                 // A font collection file names its face as a fragment such as "#2"; with no
                 // fragment the face index is 0.
                 int faceIndex = string.IsNullOrEmpty(fontUri.Fragment) ? 0 : int.Parse(fontUri.Fragment.Replace("#", ""));
-                TypefaceInfo fontInfo = new TypefaceInfo(gFace.GetFontStream(), faceIndex);
+                TypefaceInfo fontInfo;
+                using (var stream = gFace.GetFontStream()) fontInfo = new TypefaceInfo(stream, faceIndex);
                 vert = fontInfo.GetVerticalGlyphConverter();
                 vrt2 = fontInfo.GetAdvancedVerticalGlyphConverter();
                 vhal = fontInfo.GetHalfAdjustmentMetrics(true);
