@@ -7,7 +7,7 @@ using System.Windows.Input;
 namespace チケットクリエーター
 {
     /// <summary>
-    /// thumbunit.xaml の相互作用ロジック
+    /// ThumbUnit.xaml の相互作用ロジック
     /// </summary>
     public partial class ThumbUnit : UserControl
     {
