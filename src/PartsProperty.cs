@@ -7,18 +7,18 @@ namespace チケットクリエーター
     {
         public static class PartsClass
         {
-            public const int PartsText = 11;
-            public const int PartsNumberTate = 12;
-            public const int PartsNumberYoko = 13;
-            public const int PartsKijiCount = 16;
-            public const int PartsBarcode = 31;
-            public const int PartstwoDcode = 32;
-            public const int PartsSeizouBarcode = 33;
-            public const int PartsImage = 36;
-            public const int PartsCutLine = 41;
-            public const int PartsDailyNumberTate = 42;
-            public const int PartsDailyNumberYoko = 43;
-            public const int PartsNumberKirikae = 57;
+            public const int PartsLine = 11;
+            public const int PartsRectangle = 12;
+            public const int PartsCircle = 13;
+            public const int PartsImage = 16;
+            public const int PartsTextVertical = 31;
+            public const int PartsTextHorizontal = 32;
+            public const int PartsTextClockwise = 33;
+            public const int PartsSymbol = 36;
+            public const int PartsBarcode = 41;
+            public const int PartsBarcodeVertical = 42;
+            public const int PartsQrCode = 43;
+            public const int PartsSerialNumber = 57;
         }
     }
 }

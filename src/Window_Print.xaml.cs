@@ -118,7 +118,7 @@ namespace チケットクリエーター
             {
                 int t = mainWindow.parts.GetPartsType(0, i);
                 if (t == 0) break;//空白行は除く
-                if (t == PartsProperty.PartsClass.PartsNumberKirikae)
+                if (t == PartsProperty.PartsClass.PartsSerialNumber)
                 {
                     int nKeta, nInit, nType;
                     mainWindow.parts.GetIntData(0, i, 17, out nKeta, out nInit, out nType);
@@ -133,7 +133,7 @@ namespace チケットクリエーター
                 {
                     int t = mainWindow.parts.GetPartsType(1, i);
                     if (t == 0) break;//空白行は除く
-                    if (t == PartsProperty.PartsClass.PartsNumberKirikae)
+                    if (t == PartsProperty.PartsClass.PartsSerialNumber)
                     {
                         int nKeta, nInit, nType;
                         mainWindow.parts.GetIntData(1, i, 17, out nKeta, out nInit, out nType);
@@ -293,7 +293,7 @@ namespace チケットクリエーター
 
                         if (nPartsType == 0) break;//空白行は除く
 
-                        if (nPartsType == PartsProperty.PartsClass.PartsNumberKirikae)
+                        if (nPartsType == PartsProperty.PartsClass.PartsSerialNumber)
                         {
                             int nKeta, nInit, nType;
                             mainWindow.parts.GetIntData(tab, i, 17, out nKeta, out nInit, out nType);
@@ -511,45 +511,45 @@ namespace チケットクリエーター
         public void CreateParts(int labelNo,int partsNo,int partsType,double offsetW,double offsetH)
         {
             UserControl w = null;
-            if(partsType == PartsProperty.PartsClass.PartsText)
+            if(partsType == PartsProperty.PartsClass.PartsLine)
             {
                 w = new PartsUnit11();
             }
-            if (partsType == PartsProperty.PartsClass.PartsNumberTate)
+            if (partsType == PartsProperty.PartsClass.PartsRectangle)
             {
                 w = new PartsUnit12();
             }
-            if (partsType == PartsProperty.PartsClass.PartsNumberYoko)
+            if (partsType == PartsProperty.PartsClass.PartsCircle)
             {
                 w = new PartsUnit13();
             }
-            if (partsType == PartsProperty.PartsClass.PartsKijiCount)
+            if (partsType == PartsProperty.PartsClass.PartsImage)
             {
                 w = new PartsUnit16();
             }
-            if (partsType == PartsProperty.PartsClass.PartsBarcode ||
-                partsType == PartsProperty.PartsClass.PartstwoDcode ||
-                partsType == PartsProperty.PartsClass.PartsSeizouBarcode)
+            if (partsType == PartsProperty.PartsClass.PartsTextVertical ||
+                partsType == PartsProperty.PartsClass.PartsTextHorizontal ||
+                partsType == PartsProperty.PartsClass.PartsTextClockwise)
             {
                 w = new PartsUnit31();
             }
-            if (partsType == PartsProperty.PartsClass.PartsImage)
+            if (partsType == PartsProperty.PartsClass.PartsSymbol)
             {
                 w = new PartsUnit36();
             }
-            if (partsType == PartsProperty.PartsClass.PartsCutLine)
+            if (partsType == PartsProperty.PartsClass.PartsBarcode)
             {
                 w = new PartsUnit41();
             }
-            if (partsType == PartsProperty.PartsClass.PartsDailyNumberTate)
+            if (partsType == PartsProperty.PartsClass.PartsBarcodeVertical)
             {
                 w = new PartsUnit42();
             }
-            if (partsType == PartsProperty.PartsClass.PartsDailyNumberYoko)
+            if (partsType == PartsProperty.PartsClass.PartsQrCode)
             {
                 w = new PartsUnit43();
             }
-            if (partsType == PartsProperty.PartsClass.PartsNumberKirikae)
+            if (partsType == PartsProperty.PartsClass.PartsSerialNumber)
             {
                 w = new PartsUnit57();
             }
