@@ -111,10 +111,10 @@ namespace チケットクリエーター
         {
             // Setup is not run here directly. It is routed through a click on the hidden 0x0
             // button, so it runs as that button's Click handler once the window has loaded.
-            MainWindow.PerformClick(this.intialSetButton);
+            MainWindow.PerformClick(this.initialSetButton);
         }
 
-        private void IntialSetButton_Click(object sender, RoutedEventArgs e)
+        private void InitialSetButton_Click(object sender, RoutedEventArgs e)
         {
 
             string strLicense = setting.GetValue("LicenseKey");
@@ -737,24 +737,24 @@ namespace チケットクリエーター
         {
             tabMenu = new ContextMenu();
             // Opening the menu selects the tab it was opened on.
-            tabMenu.Opened += LabelTabMenu0_Click;
+            tabMenu.Opened += TabMenu_Opened;
 
             MenuItem menu1 = new MenuItem();
             menu1.Header = "挿入";
-            menu1.Click += LabelTabMenu1_Click;
+            menu1.Click += TabMenuInsert_Click;
             MenuItem menu2 = new MenuItem();
             menu2.Header = "複製";
-            menu2.Click += LabelTabMenu2_Click;
+            menu2.Click += TabMenuCopy_Click;
             MenuItem menu3 = new MenuItem();
             menu3.Header = "削除";
-            menu3.Click += LabelTabMenu3_Click;
+            menu3.Click += TabMenuDelete_Click;
 
             tabMenu.Items.Add(menu1);
             tabMenu.Items.Add(menu2);
             tabMenu.Items.Add(menu3);
         }
 
-        private void LabelTabMenu0_Click(object sender, RoutedEventArgs e)
+        private void TabMenu_Opened(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -778,10 +778,10 @@ namespace チケットクリエーター
         }
 
         //タブサブメニュー1 (挿入)クリック
-        private void LabelTabMenu1_Click(object sender, RoutedEventArgs e)
+        private void TabMenuInsert_Click(object sender, RoutedEventArgs e)
         {
 
-            int nSel = GetOwnerControlFromMenuItem((MenuItem)sender, typeof(TabItem));
+            int nSel = GetTabNoFromMenuItem((MenuItem)sender, typeof(TabItem));
             // nSel is 1-based. Values below 1 mean the clicked tab was not found.
             if (nSel < 1)
             {
@@ -793,9 +793,9 @@ namespace チケットクリエーター
         }
 
         //タブサブメニュー2 (複製)クリック
-        private void LabelTabMenu2_Click(object sender, RoutedEventArgs e)
+        private void TabMenuCopy_Click(object sender, RoutedEventArgs e)
         {
-            int nSel = GetOwnerControlFromMenuItem((MenuItem)sender, typeof(TabItem));
+            int nSel = GetTabNoFromMenuItem((MenuItem)sender, typeof(TabItem));
             if (nSel < 1)
             {
                 return;
@@ -807,9 +807,9 @@ namespace チケットクリエーター
 
         }
         //タブサブメニュー3 (削除)クリック
-        private void LabelTabMenu3_Click(object sender, RoutedEventArgs e)
+        private void TabMenuDelete_Click(object sender, RoutedEventArgs e)
         {
-            int nSel = GetOwnerControlFromMenuItem((MenuItem)sender, typeof(TabItem));
+            int nSel = GetTabNoFromMenuItem((MenuItem)sender, typeof(TabItem));
             if (nSel < 1)
             {
                 return;
@@ -920,7 +920,7 @@ namespace チケットクリエーター
         /// <param name="menuItem">タブのmenuitem</param>
         /// <param name="controlType">取得対象</param>
         /// <returns></returns>
-        private int GetOwnerControlFromMenuItem(MenuItem menuItem, Type controlType)
+        private int GetTabNoFromMenuItem(MenuItem menuItem, Type controlType)
         {
             try
             {
@@ -956,30 +956,30 @@ namespace チケットクリエーター
             // A selected part number above 0 enables the commands that act on one part.
             if (GetPartsNo() > 0)
             {
-                menuParts1.IsEnabled = true;
-                menuParts3.IsEnabled = true;
-                menuParts6.IsEnabled = true;
-                menuParts7.IsEnabled = true;
-                menuParts8.IsEnabled = true;
-                menuParts9.IsEnabled = true;
-                menuParts12.IsEnabled = true;
+                menuPartsCopy.IsEnabled = true;
+                menuPartsDelete.IsEnabled = true;
+                menuPartsUp.IsEnabled = true;
+                menuPartsDown.IsEnabled = true;
+                menuPartsBottom.IsEnabled = true;
+                menuPartsTop.IsEnabled = true;
+                menuPartsSave.IsEnabled = true;
             }
             else
             {
-                menuParts1.IsEnabled = false;
-                menuParts3.IsEnabled = false;
-                menuParts6.IsEnabled = false;
-                menuParts7.IsEnabled = false;
-                menuParts8.IsEnabled = false;
-                menuParts9.IsEnabled = false;
-                menuParts12.IsEnabled = false;
+                menuPartsCopy.IsEnabled = false;
+                menuPartsDelete.IsEnabled = false;
+                menuPartsUp.IsEnabled = false;
+                menuPartsDown.IsEnabled = false;
+                menuPartsBottom.IsEnabled = false;
+                menuPartsTop.IsEnabled = false;
+                menuPartsSave.IsEnabled = false;
             }
             // コピーした部品があれば貼付け有効
-            menuParts2.IsEnabled = parts.IsPartsTemp();
+            menuPartsPaste.IsEnabled = parts.IsPartsTemp();
         }
 
         // 部品複製
-        private void MenuItem_Parts_Click_1(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsCopy_Click(object sender, RoutedEventArgs e)
         {
             int nSel = GetPartsNo();
             if (nSel > 0)
@@ -989,12 +989,12 @@ namespace チケットクリエーター
 
         }
         // 部品貼付
-        private void MenuItem_Parts_Click_2(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsPaste_Click(object sender, RoutedEventArgs e)
         {
             mainWnd3.PartsPaste(0);
         }
         // 部品削除
-        private void MenuItem_Parts_Click_3(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsDelete_Click(object sender, RoutedEventArgs e)
         {
             int nSel = GetPartsNo();
             if (nSel > 0)
@@ -1003,7 +1003,7 @@ namespace チケットクリエーター
             }
         }
         //部品上へ
-        private void MenuItem_Parts_Click_6(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsUp_Click(object sender, RoutedEventArgs e)
         {
             int nW = parts.GetPartsCount(CurrentLabelNo);
             // Changing the order needs at least two parts on the label.
@@ -1014,7 +1014,7 @@ namespace チケットクリエーター
             mainWnd3.PartsUp(GetPartsNo());
         }
         //部品下へ
-        private void MenuItem_Parts_Click_5(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsDown_Click(object sender, RoutedEventArgs e)
         {
             int nW = parts.GetPartsCount(CurrentLabelNo);
             if (nW < 2)
@@ -1024,7 +1024,7 @@ namespace チケットクリエーター
             mainWnd3.PartsDown(GetPartsNo());
         }
         //部品最前面へ
-        private void MenuItem_Parts_Click_7(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsTop_Click(object sender, RoutedEventArgs e)
         {
             int nW = parts.GetPartsCount(CurrentLabelNo);
             if (nW < 2)
@@ -1034,7 +1034,7 @@ namespace チケットクリエーター
             mainWnd3.PartsTop(GetPartsNo());
         }
         //部品最背面へ
-        private void MenuItem_Parts_Click_8(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsBottom_Click(object sender, RoutedEventArgs e)
         {
             int nW = parts.GetPartsCount(CurrentLabelNo);
             if (nW < 2)
@@ -1045,13 +1045,13 @@ namespace チケットクリエーター
         }
 
         //部品読込
-        private void MenuItem_Parts_Click_11(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsLoad_Click(object sender, RoutedEventArgs e)
         {
             mainWnd3.PartsLoad();
         }
 
         //　部品保存
-        private void MenuItem_Parts_Click_12(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsSave_Click(object sender, RoutedEventArgs e)
         {
             int nW = parts.GetPartsCount(CurrentLabelNo);
             if (nW < 1)

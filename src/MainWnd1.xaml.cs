@@ -834,7 +834,7 @@ namespace チケットクリエーター
 
     }
 
-    private void MenuItem_Click(object sender, RoutedEventArgs e)
+    private void MenuItem_PartsPaste_Click(object sender, RoutedEventArgs e)
     {
       // 貼り付け
 
@@ -842,7 +842,7 @@ namespace チケットクリエーター
 
     }
 
-    private void MenuItem_Click1(object sender, RoutedEventArgs e)
+    private void MenuItem_PartsLoad_Click(object sender, RoutedEventArgs e)
     {
       // 読み込み
 

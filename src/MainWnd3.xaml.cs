@@ -345,39 +345,39 @@ namespace チケットクリエーター
             
             MenuItem menu1 = new MenuItem();
             menu1.Header = "コピー";
-            menu1.Click += Menu1_Click;
+            menu1.Click += MenuItem_PartsCopy_Click;
 
             MenuItem menu2 = new MenuItem();
             menu2.Header = "貼付け";
-            menu2.Click += Menu2_Click;
+            menu2.Click += MenuItem_PartsPaste_Click;
 
             MenuItem menu3 = new MenuItem();
             menu3.Header = "削除";
-            menu3.Click += Menu3_Click;
+            menu3.Click += MenuItem_PartsDelete_Click;
 
             Separator menu4 = new Separator();
 
             MenuItem menu5 = new MenuItem();
             menu5.Header = "上(前面)へ";
-            menu5.Click += Menu5_Click;
+            menu5.Click += MenuItem_PartsUp_Click;
             MenuItem menu6 = new MenuItem();
             menu6.Header = "下(背面)へ";
-            menu6.Click += Menu6_Click;
+            menu6.Click += MenuItem_PartsDown_Click;
             MenuItem menu7 = new MenuItem();
             menu7.Header = "最上部(最前面)へ";
-            menu7.Click += Menu7_Click;
+            menu7.Click += MenuItem_PartsTop_Click;
             MenuItem menu8 = new MenuItem();
             menu8.Header = "最下部(最背面)へ";
-            menu8.Click += Menu8_Click;
+            menu8.Click += MenuItem_PartsBottom_Click;
 
             Separator menu9 = new Separator();
 
             MenuItem menu11 = new MenuItem();
             menu11.Header = "部品読込";
-            menu11.Click += Menu11_Click;
+            menu11.Click += MenuItem_PartsLoad_Click;
             MenuItem menu12 = new MenuItem();
             menu12.Header = "部品保存";
-            menu12.Click += Menu12_Click;
+            menu12.Click += MenuItem_PartsSave_Click;
 
             expanderMenu.Items.Add(menu1);
             expanderMenu.Items.Add(menu2);
@@ -394,7 +394,7 @@ namespace チケットクリエーター
             
         }
 
-        private void Menu1_Click(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsCopy_Click(object sender, RoutedEventArgs e)
         {
             // -1 means the menu was opened on something that is not a part expander.
             int partsNo = GetPartsNo(e);
@@ -406,7 +406,7 @@ namespace チケットクリエーター
             
             return;
         }
-        private void Menu2_Click(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsPaste_Click(object sender, RoutedEventArgs e)
         {
             // Part number 0 is passed to the store. A negative result means nothing was pasted.
             // Otherwise the result is the part to open afterwards.
@@ -414,7 +414,7 @@ namespace チケットクリエーター
 
             return;
         }
-        private void Menu3_Click(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsDelete_Click(object sender, RoutedEventArgs e)
         {
             int partsNo = GetPartsNo(e);
             if (partsNo <= 0)
@@ -425,7 +425,7 @@ namespace チケットクリエーター
 
             return;
         }
-        private void Menu5_Click(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsUp_Click(object sender, RoutedEventArgs e)
         {
             // Reordering does nothing unless a second part exists.
             if (_exp[2]== null)
@@ -436,7 +436,7 @@ namespace チケットクリエーター
 
             return;
         }
-        private void Menu6_Click(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsDown_Click(object sender, RoutedEventArgs e)
         {
             if (_exp[2] == null)
             {
@@ -445,7 +445,7 @@ namespace チケットクリエーター
             PartsDown(GetPartsNo(e));
             return;
         }
-        private void Menu7_Click(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsTop_Click(object sender, RoutedEventArgs e)
         {
             if (_exp[2] == null)
             {
@@ -454,7 +454,7 @@ namespace チケットクリエーター
             PartsTop(GetPartsNo(e));
             return;
         }
-        private void Menu8_Click(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsBottom_Click(object sender, RoutedEventArgs e)
         {
             if (_exp[2] == null)
             {
@@ -463,13 +463,13 @@ namespace チケットクリエーター
             PartsButtom(GetPartsNo(e));
             return;
         }
-        private void Menu11_Click(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsLoad_Click(object sender, RoutedEventArgs e)
         {
             PartsLoad();
             return;
         }
 
-        private void Menu12_Click(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsSave_Click(object sender, RoutedEventArgs e)
         {
             // Saving needs one part.
             if (_exp[1] == null)

@@ -669,7 +669,7 @@ namespace チケットクリエーター
             catch { }
         }
 
-        private void MenuItem_Click_1(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsCopy_Click(object sender, RoutedEventArgs e)
         {
             if (this.Visibility != Visibility.Visible) return;
             if (PartsNo < 1) return;
@@ -678,47 +678,47 @@ namespace チケットクリエーター
         /// <summary>
         /// Paste is allowed without a valid PartsNo, unlike copy, delete and save.
         /// </summary>
-        private void MenuItem_Click_2(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsPaste_Click(object sender, RoutedEventArgs e)
         {
             if (this.Visibility != Visibility.Visible) return;
             mainWindow.mainWnd3.PartsPaste(PartsNo);
         }
-        private void MenuItem_Click_3(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsDelete_Click(object sender, RoutedEventArgs e)
         {
             if (this.Visibility != Visibility.Visible) return;
             if (PartsNo < 1) return;
             mainWindow.mainWnd3.PartsDel(PartsNo);
         }
 
-        private void MenuItem_Click_5(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsDown_Click(object sender, RoutedEventArgs e)
         {
             if (this.Visibility != Visibility.Visible) return;
             mainWindow.mainWnd3.PartsDown(PartsNo);
         }
-        private void MenuItem_Click_6(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsUp_Click(object sender, RoutedEventArgs e)
         {
             if (this.Visibility != Visibility.Visible) return;
             mainWindow.mainWnd3.PartsUp(PartsNo);
         }
 
-        private void MenuItem_Click_7(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsBottom_Click(object sender, RoutedEventArgs e)
         {
             if (this.Visibility != Visibility.Visible) return;
             mainWindow.mainWnd3.PartsButtom(PartsNo);
         }
-        private void MenuItem_Click_8(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsTop_Click(object sender, RoutedEventArgs e)
         {
             if (this.Visibility != Visibility.Visible) return;
             mainWindow.mainWnd3.PartsTop(PartsNo);
         }
 
-        private void MenuItem_Click_11(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsLoad_Click(object sender, RoutedEventArgs e)
         {
             // Loading does not need a selected element, so only visibility is checked.
             if (this.Visibility != Visibility.Visible) return;
             mainWindow.mainWnd3.PartsLoad();
         }
-        private void MenuItem_Click_12(object sender, RoutedEventArgs e)
+        private void MenuItem_PartsSave_Click(object sender, RoutedEventArgs e)
         {
             if (this.Visibility != Visibility.Visible) return;
             if (PartsNo < 1) return;
