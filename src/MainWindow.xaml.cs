@@ -179,7 +179,7 @@ namespace チケットクリエーター
                 // current label.
                 panel.ObjectReset();
 
-                mainWnd3.CreateExpnder();
+                mainWnd3.CreateExpander();
 
                 // ラベル描画
                 panel.Painting();
@@ -242,7 +242,7 @@ namespace チケットクリエーター
                 // 再描画
                 panel.Painting();
                 // The location limits in the parts panel follow the new label size.
-                mainWnd3.SetLocatioMax();
+                mainWnd3.SetLocationMax();
             }
             catch (Exception ex)
             {
@@ -344,7 +344,7 @@ namespace チケットクリエーター
                 parts.InsertPartsType(CurrentLabelNo, type);
 
                 panel.ObjectReset();
-                mainWnd3.CreateExpnder();
+                mainWnd3.CreateExpander();
                 panel.Painting();
 
                 // Types 31 to 33 and type 57 also get the first part painted and its thumb updated
@@ -505,7 +505,7 @@ namespace チケットクリエーター
                     mainWnd3.labelNo = CurrentLabelNo;
                     LabelSizeSet();
                     panel.ObjectReset();
-                    mainWnd3.CreateExpnder();
+                    mainWnd3.CreateExpander();
 
                     panel.Painting();
                     LabelValueChanged();
@@ -718,7 +718,7 @@ namespace チケットクリエーター
 
                 mainWnd3.mainWindow = this;
                 mainWnd3.labelNo = CurrentLabelNo;
-                mainWnd3.CreateExpnder();
+                mainWnd3.CreateExpander();
 
                 // ラベル描画
                 panel.Painting();
@@ -844,8 +844,8 @@ namespace チケットクリエーター
                     parts.SetLabelSize(cnt, nW, nH);
 
                     int nPager, nCut, nDist;
-                    parts.GetLabeCutData(cnt - 1, out nPager, out nCut, out nDist);
-                    parts.SetLabeCutData(cnt, nPager, nCut, nDist);
+                    parts.GetLabelCutData(cnt - 1, out nPager, out nCut, out nDist);
+                    parts.SetLabelCutData(cnt, nPager, nCut, nDist);
                 }
                 else
                 {
@@ -1041,7 +1041,7 @@ namespace チケットクリエーター
             {
                 return;
             }
-            mainWnd3.PartsButtom(GetPartsNo());
+            mainWnd3.PartsBottom(GetPartsNo());
         }
 
         //部品読込

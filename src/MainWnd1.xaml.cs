@@ -136,7 +136,7 @@ namespace チケットクリエーター
         // 切取り
 
         int x1, y1, scirclecut;
-        this.mainWindow.parts.GetLabeCutData(this.labelNo, out x1, out y1, out scirclecut);
+        this.mainWindow.parts.GetLabelCutData(this.labelNo, out x1, out y1, out scirclecut);
 
         if(x1 != 3)
         {

@@ -190,7 +190,7 @@ namespace チケットクリエーター
                 margin2 = y;
                 margin3 = z;
                 margin4 = z4;
-                mainWindow.parts.SetSheetMargnSize(margin1, margin2, margin3, margin4);
+                mainWindow.parts.SetSheetMarginSize(margin1, margin2, margin3, margin4);
 
                 mainWindow.LabelValueChanged();
             }

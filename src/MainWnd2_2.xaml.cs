@@ -51,7 +51,7 @@ namespace チケットクリエーター
             ww = x;
             hh = y;
 
-            mainWindow.parts.GetLabeCutData(labelNo, out c1, out c2, out c3);
+            mainWindow.parts.GetLabelCutData(labelNo, out c1, out c2, out c3);
             comboBox1.SelectedIndex = c1;
             checkBox1.IsChecked = (c2 == 1);
 
@@ -93,7 +93,7 @@ namespace チケットクリエーター
             if (c1 == x1 && c2 == x2) return;
             c1 = x1;
             c2 = x2;
-            mainWindow.parts.SetLabeCutData(labelNo, c1, c2, c3);
+            mainWindow.parts.SetLabelCutData(labelNo, c1, c2, c3);
 
             mainWindow.LabelValueChanged();
         }
@@ -111,7 +111,7 @@ namespace チケットクリエーター
             // c2 is stored before TabAdd or TabDel1 runs.
             c2 = 0;
             if (checkBox1.IsChecked == true) c2 = 1;
-            mainWindow.parts.SetLabeCutData(labelNo, c1, c2, c3);
+            mainWindow.parts.SetLabelCutData(labelNo, c1, c2, c3);
             if (checkBox1.IsChecked == true)
             {
                 mainWindow.TabAdd(-1);
@@ -124,7 +124,7 @@ namespace チケットクリエーター
                 if (mainWindow.TabDel1(1) == 1)
                 {
                     c2 = 1;
-                    mainWindow.parts.SetLabeCutData(labelNo, c1, c2, c3);
+                    mainWindow.parts.SetLabelCutData(labelNo, c1, c2, c3);
                     checkBox1.IsChecked = true;
                     e.Handled = true;
                 }
@@ -150,7 +150,7 @@ namespace チケットクリエーター
                 c3 = 50;
                 length.Value = c3;
             }
-            mainWindow.parts.SetLabeCutData(labelNo, c1, c2, c3);
+            mainWindow.parts.SetLabelCutData(labelNo, c1, c2, c3);
         }
 
     }

@@ -18,7 +18,7 @@ namespace チケットクリエーター
 	public partial class MainWnd3 : UserControl
 	{
 		/// <summary>
-		/// Set by the owner before CreateExpnder runs. Every rebuild and menu action reads the
+		/// Set by the owner before CreateExpander runs. Every rebuild and menu action reads the
 		/// parts store and the drawing panel through it.
 		/// </summary>
 		public MainWindow mainWindow;
@@ -58,7 +58,7 @@ namespace チケットクリエーター
         /// Rebuilds one expander per part from the current parts store. Part i goes in grid row
         /// i-1, matching the 20 rows declared in the XAML.
         /// </summary>
-        public void CreateExpnder()
+        public void CreateExpander()
         {
             // Old expanders are discarded and the slots cleared first. The "first null slot ends
             // the list" scans below depend on this.
@@ -171,7 +171,7 @@ namespace チケットクリエーター
                 // the part it identifies.
                 p.SetInitial(mainWindow, labelNo, i, t);
                 p.ValueChanged += SetPanel_ValueChanged;
-                p.LocationChanged += SetPanel_LocatioChanged;
+                p.LocationChanged += SetPanel_LocationChanged;
                 p.SetData();
                 p.SetLocationMax();
                 p.SetLocation();
@@ -276,7 +276,7 @@ namespace チケットクリエーター
                 }
             }
         }
-        private void SetPanel_LocatioChanged(object sender, RoutedPropertyChangedEventArgs<int> e)
+        private void SetPanel_LocationChanged(object sender, RoutedPropertyChangedEventArgs<int> e)
         {
             for (int i = 1; i < _exp.Length; i++)
             {
@@ -305,7 +305,7 @@ namespace チケットクリエーター
         /// <summary>
         /// Pushes new location limits to every built settings panel.
         /// </summary>
-        public void SetLocatioMax()
+        public void SetLocationMax()
         {
             for (int i = 1; i < _exp.Length; i++)
             {
@@ -460,7 +460,7 @@ namespace チケットクリエーター
             {
                 return;
             }
-            PartsButtom(GetPartsNo(e));
+            PartsBottom(GetPartsNo(e));
             return;
         }
         private void MenuItem_PartsLoad_Click(object sender, RoutedEventArgs e)
@@ -529,7 +529,7 @@ namespace チケットクリエーター
             // rebuild the expanders, then repaint. Selection comes last because the rebuild
             // replaces every expander and clears selectParts.
             mainWindow.panel.ObjectReset();
-            CreateExpnder();
+            CreateExpander();
             mainWindow.panel.Painting();
             ExpanderSelect(parts);
         }
@@ -545,7 +545,7 @@ namespace チケットクリエーター
             mainWindow.parts.DeleteParts(labelNo, partsNo);
             selectParts = -1;
             mainWindow.panel.ObjectReset();
-            CreateExpnder();
+            CreateExpander();
             mainWindow.panel.Painting();
         }
         public void PartsUp(int partsNo)
@@ -560,7 +560,7 @@ namespace チケットクリエーター
             }
             selectParts = -1;
             mainWindow.panel.ObjectReset();
-            CreateExpnder();
+            CreateExpander();
             mainWindow.panel.Painting();
             // The moved part now sits one number lower, so its expander reopens at that number.
             ExpanderSelect(partsNo - 1);
@@ -577,7 +577,7 @@ namespace チケットクリエーター
             }
             selectParts = -1;
             mainWindow.panel.ObjectReset();
-            CreateExpnder();
+            CreateExpander();
             mainWindow.panel.Painting();
             ExpanderSelect(partsNo + 1);
         }
@@ -594,12 +594,12 @@ namespace チケットクリエーター
             }
             selectParts = -1;
             mainWindow.panel.ObjectReset();
-            CreateExpnder();
+            CreateExpander();
             mainWindow.panel.Painting();
             // Moving to the top makes the part number 1.
             ExpanderSelect(1);
         }
-        public void PartsButtom(int partsNo)
+        public void PartsBottom(int partsNo)
         {
             if (partsNo < 1)
             {
@@ -611,7 +611,7 @@ namespace チケットクリエーター
             }
             selectParts = -1;
             mainWindow.panel.ObjectReset();
-            CreateExpnder();
+            CreateExpander();
             mainWindow.panel.Painting();
             // After moving to the bottom, the part is the last one, so the part count is its
             // number.
@@ -630,7 +630,7 @@ namespace チケットクリエーター
             {
                 mainWindow.parts.PartsLoad(dialog.FileName, labelNo);
                 mainWindow.panel.ObjectReset();
-                CreateExpnder();
+                CreateExpander();
                 mainWindow.panel.Painting();
                 // Loaded parts go into this label. Part 1 is opened afterwards.
                 ExpanderSelect(1);

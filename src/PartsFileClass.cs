@@ -280,7 +280,7 @@ namespace チケットクリエーター
             right = design.marginRight;
         }
 
-        public void SetSheetMargnSize(int top, int bottom, int left, int right)
+        public void SetSheetMarginSize(int top, int bottom, int left, int right)
         {
             design.marginTop = top;
             design.marginBottom = bottom;
@@ -388,7 +388,7 @@ namespace チケットクリエーター
         }
 
         // 切取りデータ: マークの種類, 裏面, 枚数
-        public void GetLabeCutData(int label, out int style, out int back, out int count)
+        public void GetLabelCutData(int label, out int style, out int back, out int count)
         {
             LabelData l = Label(label) ?? new LabelData();
             style = l.style;
@@ -396,7 +396,7 @@ namespace チケットクリエーター
             count = l.count;
         }
 
-        public void SetLabeCutData(int label, int style, int back, int count)
+        public void SetLabelCutData(int label, int style, int back, int count)
         {
             LabelData l = Label(label);
             if (l != null)

@@ -704,7 +704,7 @@ namespace チケットクリエーター
         private void MenuItem_PartsBottom_Click(object sender, RoutedEventArgs e)
         {
             if (this.Visibility != Visibility.Visible) return;
-            mainWindow.mainWnd3.PartsButtom(PartsNo);
+            mainWindow.mainWnd3.PartsBottom(PartsNo);
         }
         private void MenuItem_PartsTop_Click(object sender, RoutedEventArgs e)
         {

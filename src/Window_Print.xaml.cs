@@ -59,7 +59,7 @@ namespace チケットクリエーター
             int h = sheetHight - (tMargin + bMargin);
             int w = sheetWidth - (lMargin + rMargin);
             int nSheetHaisen, nCutMode, nNum;
-            mainWindow.parts.GetLabeCutData(0, out nSheetHaisen, out nCutMode, out nNum);
+            mainWindow.parts.GetLabelCutData(0, out nSheetHaisen, out nCutMode, out nNum);
             // A count outside 0 to 500 is replaced with 50.
             if (nNum < 0 || nNum > 500) nNum = 50;
             int rowCount = h / partH;
@@ -327,7 +327,7 @@ namespace チケットクリエーター
                 double endY = offsetY + (partH) * rowCount;
 
                 int nSheetHaisen, nNum, nCutMode;
-                mainWindow.parts.GetLabeCutData(0, out nSheetHaisen, out nNum, out nCutMode);
+                mainWindow.parts.GetLabelCutData(0, out nSheetHaisen, out nNum, out nCutMode);
                 // Mode 0 draws lines only in the margins, from the grid edge out to the sheet
                 // edge, on every column and row boundary.
                 if (nSheetHaisen == 0)

@@ -48,11 +48,11 @@ namespace チケットクリエーター.Tests
         {
             PartsFileClass parts = new PartsFileClass();
             parts.SetSheetSize(99, 300, 200);
-            parts.SetSheetMargnSize(1, 2, 3, 4);
+            parts.SetSheetMarginSize(1, 2, 3, 4);
             parts.SetSheetColor("Ivory");
             parts.SetGuidLineColor("Blue");
             parts.SetLabelSize(0, 80, 40);
-            parts.SetLabeCutData(0, 3, 1, 120);
+            parts.SetLabelCutData(0, 3, 1, 120);
             parts.LabelClear(1);
             parts.SetLabelSize(1, 70, 30);
             parts.InsertPartsType(0, 57);
@@ -78,7 +78,7 @@ namespace チケットクリエーター.Tests
             Assert.Equal(2, loaded.GetLabelLength());
             loaded.GetLabelSize(1, out w, out h);
             Assert.Equal((70, 30), (w, h));
-            loaded.GetLabeCutData(0, out int style, out int back, out int count);
+            loaded.GetLabelCutData(0, out int style, out int back, out int count);
             Assert.Equal((3, 1, 120), (style, back, count));
             loaded.GetPartsLocation(0, 1, out double x, out double y, out double pw, out double ph);
             Assert.Equal((1.5, -2.0, 0.0, 100.0), (x, y, pw, ph));
@@ -259,7 +259,7 @@ namespace チケットクリエーター.Tests
             parts.GetSheetSize(out int id, out int sheetW, out int sheetH);
             parts.GetSheetMarginSize(out int top, out int bottom, out int left, out int right);
             parts.GetLabelSize(0, out int w, out int h);
-            parts.GetLabeCutData(0, out int style, out int back, out int count);
+            parts.GetLabelCutData(0, out int style, out int back, out int count);
             Assert.InRange(w, 1, sheetW - left - right);
             Assert.InRange(h, 1, sheetH - top - bottom);
             Assert.InRange(count, 1, 500);
