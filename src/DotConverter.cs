@@ -8,7 +8,7 @@ namespace チケットクリエーター
   {
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
     {
-      // Truncates to one decimal place: 12.37 gives 12.3, and -12.37 gives -12.4.
+      // Rounds down to one decimal place: 12.37 gives 12.3, and -12.37 gives -12.4.
       return Math.Floor((double)value * 10) / 10;
     }
 

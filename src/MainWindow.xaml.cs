@@ -396,8 +396,7 @@ namespace チケットクリエーター
             try
             {
                 // One shared converter is used for every colour lookup.
-                var bc = brushConverter;
-                return bc.ConvertFromString(colorName) as SolidColorBrush;
+                return brushConverter.ConvertFromString(colorName) as SolidColorBrush;
             }
             catch
             {
@@ -478,7 +477,7 @@ namespace チケットクリエーター
         {
             // オープンダイアログボックスのインスタンスを生成
             Microsoft.Win32.OpenFileDialog ofd = new Microsoft.Win32.OpenFileDialog();
-            ofd.InitialDirectory = documentPath; ;
+            ofd.InitialDirectory = documentPath;
             // デフォルトの拡張子
             ofd.DefaultExt = "*.dat";
             ofd.Title = "ファイルを選択してください";

@@ -1,4 +1,3 @@
-using System.CodeDom.Compiler;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -120,7 +119,7 @@ namespace チケットクリエーター
 
         // 絵の大きさを計算
 
-        double sizex = (double)SheetClass.MillitoDot(sizeX);
+        double sizex = SheetClass.MillitoDot(sizeX);
 
         // y基準寸法を計算
 
@@ -283,7 +282,7 @@ namespace チケットクリエーター
       // Placed through Margin from the canvas origin. Negative offsets put corner marks outside
       // the label, and they stay visible because a Canvas does not clip by default.
       Thickness mar = new Thickness(x, y, 0.0, 0.0);
-      Thickness tic = new Thickness((double)t1, (double)t2, (double)t3, (double)t4);
+      Thickness tic = new Thickness(t1, t2, t3, t4);
 
       Border bo = new Border();
       bo.Margin = mar;
@@ -522,8 +521,8 @@ namespace チケットクリエーター
           thumbUnit.Height = w;
           double xx = x + w / 2;
           double yy = y + h / 2;
-          thumbUnit.SetValue(Canvas.LeftProperty, (double)(xx - h / 2));
-          thumbUnit.SetValue(Canvas.TopProperty, (double)(yy - w / 2));
+          thumbUnit.SetValue(Canvas.LeftProperty, xx - h / 2);
+          thumbUnit.SetValue(Canvas.TopProperty, yy - w / 2);
         }
 
       }
@@ -711,8 +710,8 @@ namespace チケットクリエーター
           thumbUnit.Height = w;
           double xx = x + w / 2;
           double yy = y + h / 2;
-          thumbUnit.SetValue(Canvas.LeftProperty, (double)(xx - h / 2));
-          thumbUnit.SetValue(Canvas.TopProperty, (double)(yy - w / 2));
+          thumbUnit.SetValue(Canvas.LeftProperty, xx - h / 2);
+          thumbUnit.SetValue(Canvas.TopProperty, yy - w / 2);
         }
 
       }

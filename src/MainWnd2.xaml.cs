@@ -1,8 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.Win32;
-using Gma.QrCodeNet.Encoding;
-using Gma.QrCodeNet.Encoding.Windows.Render;
 
 namespace チケットクリエーター
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using WaterTrans.TypeLoader;
 
 namespace チケットクリエーター
 {
@@ -104,7 +103,6 @@ namespace チケットクリエーター
             if (interrupt == false) return;
     
 
-            int idx = comboBox1.SelectedIndex;
             SheetType comboItem = (SheetType)comboBox1.SelectedItem;
             // Reselecting the current sheet does nothing, which also skips the redraw below.
             if (sheetNo == comboItem.ID) return;

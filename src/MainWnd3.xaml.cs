@@ -165,8 +165,7 @@ namespace チケットクリエーター
                     // hookup.
                     continue;
                 }
-                SetPanelInterface p;
-                p = (SetPanelInterface)_set[i];
+                SetPanelInterface p = (SetPanelInterface)_set[i];
                 // SetInitial must run before SetData and the location calls, because those read
                 // the part it identifies.
                 p.SetInitial(mainWindow, labelNo, i, t);
@@ -297,8 +296,7 @@ namespace チケットクリエーター
             {
                 return;
             }
-            SetPanelInterface p;
-            p = (SetPanelInterface)_set[selectParts];
+            SetPanelInterface p = (SetPanelInterface)_set[selectParts];
             p.SetLocation();
         }
         
@@ -318,8 +316,7 @@ namespace チケットクリエーター
                 {
                     continue;
                 }
-                SetPanelInterface p;
-                p = (SetPanelInterface)_set[i];
+                SetPanelInterface p = (SetPanelInterface)_set[i];
                 p.SetLocationMax();
             }
         }
@@ -403,16 +400,12 @@ namespace チケットクリエーター
                 return;
             }
             PartsCopy(partsNo);
-            
-            return;
         }
         private void MenuItem_PartsPaste_Click(object sender, RoutedEventArgs e)
         {
             // Part number 0 is passed to the store. A negative result means nothing was pasted.
             // Otherwise the result is the part to open afterwards.
             PartsPaste(0);
-
-            return;
         }
         private void MenuItem_PartsDelete_Click(object sender, RoutedEventArgs e)
         {
@@ -422,8 +415,6 @@ namespace チケットクリエーター
                 return;
             }
             PartsDel(partsNo);
-
-            return;
         }
         private void MenuItem_PartsUp_Click(object sender, RoutedEventArgs e)
         {
@@ -433,8 +424,6 @@ namespace チケットクリエーター
                 return;
             }
             PartsUp(GetPartsNo(e));
-
-            return;
         }
         private void MenuItem_PartsDown_Click(object sender, RoutedEventArgs e)
         {
@@ -443,7 +432,6 @@ namespace チケットクリエーター
                 return;
             }
             PartsDown(GetPartsNo(e));
-            return;
         }
         private void MenuItem_PartsTop_Click(object sender, RoutedEventArgs e)
         {
@@ -452,7 +440,6 @@ namespace チケットクリエーター
                 return;
             }
             PartsTop(GetPartsNo(e));
-            return;
         }
         private void MenuItem_PartsBottom_Click(object sender, RoutedEventArgs e)
         {
@@ -461,12 +448,10 @@ namespace チケットクリエーター
                 return;
             }
             PartsBottom(GetPartsNo(e));
-            return;
         }
         private void MenuItem_PartsLoad_Click(object sender, RoutedEventArgs e)
         {
             PartsLoad();
-            return;
         }
 
         private void MenuItem_PartsSave_Click(object sender, RoutedEventArgs e)
@@ -482,7 +467,6 @@ namespace チケットクリエーター
             if (n < 0) return;
 
             PartsSave(n);
-            return;
         }
 
         /// <summary>
@@ -615,8 +599,7 @@ namespace チケットクリエーター
             mainWindow.panel.Painting();
             // After moving to the bottom, the part is the last one, so the part count is its
             // number.
-            int i = mainWindow.parts.GetPartsCount(labelNo);
-            ExpanderSelect(i);
+            ExpanderSelect(mainWindow.parts.GetPartsCount(labelNo));
         }
 
         public void PartsLoad()
@@ -653,12 +636,11 @@ namespace チケットクリエーター
             dlg.mx = n - (partsNo - 1);
             if (dlg.ShowDialog() == true)
             {
-                string file = "";
                 SaveFileDialog dialog = new SaveFileDialog();
-                dialog.FileName = file;
+                dialog.FileName = "";
                 dialog.InitialDirectory = mainWindow.documentPath + @"\部品";
                 dialog.Filter = "データファイル(*.p_dat)|*.p_dat|すべてのファイル(*.*)|*.*";
-                dialog.FilterIndex = 0; ;
+                dialog.FilterIndex = 0;
                 dialog.Title = "保存するファイル名を入力してください";
                 dialog.AddExtension = true;
                 dialog.RestoreDirectory = true;

@@ -58,13 +58,13 @@ namespace チケットクリエーター
         {
             // 3.7795 is about 96/25.4, turning millimetres into WPF's 1/96-inch units. For
             // example, 210 mm gives 793.7.
-            return (double)mm * 3.7795;
+            return mm * 3.7795;
         }
 
         //ミリ（mm）からドットに変換
         public static double MillitoDot(double mm)
         {
-            return (double)mm * 3.7795;
+            return mm * 3.7795;
         }
 
         //用紙サイズセット

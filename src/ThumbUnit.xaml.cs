@@ -91,16 +91,16 @@ namespace チケットクリエーター
 
                 this.Cursor = Cursors.Arrow;
                 // The element type is cached in type and checked by the drag handlers, which
-                // resize QR code (42) elements evenly instead of changing one side.
+                // handle the vertical barcode (42) as turned a quarter turn.
                 type = mainWindow.parts.GetPartsType(LabelNo, PartsNo);
                 currentType = type;
 
-                if (type == 31 || type == 32 || type == 33 || type == 36 || type == 57)     //　bar code
+                if (type == 31 || type == 32 || type == 33 || type == 36 || type == 57)     //　text, symbol, serial number
                 {
-                    // Data item 4 set to 0 marks these barcode types as linear. Only the handles
-                    // along the axis that changes their bar size stay visible, and the return
-                    // skips the show-all code at the end.
-                    if (mainWindow.parts.GetIntData(LabelNo, PartsNo, 4) == 0)  //　QR code以外
+                    // Data item 4 is the zoom flag. Without zoom only the handles along the axis
+                    // that sets the font size stay visible, and the return skips the show-all code
+                    // at the end.
+                    if (mainWindow.parts.GetIntData(LabelNo, PartsNo, 4) == 0)  //　zoom off
                     {
                         vs = Visibility.Hidden;
                         thumb1.Visibility = vs;
@@ -112,17 +112,17 @@ namespace チケットクリエーター
                         thumb7.Visibility = vs;
                         thumb8.Visibility = vs;
 
-                        if (type == 31) // CODE39
+                        if (type == 31) // vertical text
                         {
                             thumb3.Visibility = Visibility.Visible;
                             thumb4.Visibility = Visibility.Visible;
                         }
-                        if (type == 32) // ITF
+                        if (type == 32) // horizontal text
                         {
                             thumb1.Visibility = Visibility.Visible;
                             thumb2.Visibility = Visibility.Visible;
                         }
-                        if (type == 33) // CODE 128
+                        if (type == 33) // clockwise text
                         {
                             thumb3.Visibility = Visibility.Visible;
                             thumb4.Visibility = Visibility.Visible;
@@ -141,9 +141,9 @@ namespace チケットクリエーター
                         return;
                     }
                 }
-                // QR codes show only the four edge handles; the corner handles are hidden because
-                // a square has to resize evenly.
-                if (type == 42) //　QR Code
+                // The vertical barcode shows only the four edge handles; the corner handles are
+                // hidden.
+                if (type == 42) //　vertical barcode
                 {
                     thumb1.Visibility = Visibility.Visible;
                     thumb2.Visibility = Visibility.Visible;
@@ -191,10 +191,10 @@ namespace チケットクリエーター
             try
             {
                 mainWindow.parts.GetPartsLocation(LabelNo, PartsNo, out x, out y, out w, out h);
-                // A QR code is dragged by its top handle but its size is stored in w. Half the
+                // The vertical barcode is turned, so its top handle changes the stored w. Half the
                 // change goes to x and to y so the code shrinks or grows around its middle, for
                 // example 10 upward grows w by 10 and moves x and y by -5.
-                if (type == 42)     // QR code
+                if (type == 42)     // vertical barcode
                 {
                     double w1 = w + (int)e.VerticalChange * -1;
                     double y1 = y + (int)e.VerticalChange * 0.5;
@@ -228,7 +228,7 @@ namespace チケットクリエーター
             {
                 mainWindow.parts.GetPartsLocation(LabelNo, PartsNo, out x, out y, out w, out h);
 
-                if (type == 42)     // QR code
+                if (type == 42)     // vertical barcode
                 {
                     double w1 = w + (int)(e.VerticalChange + 0.1);
                     double y1 = y + (int)e.VerticalChange * 0.5;
@@ -251,7 +251,7 @@ namespace チケットクリエーター
             {
                 mainWindow.parts.GetPartsLocation(LabelNo, PartsNo, out x, out y, out w, out h);
 
-                if (type == 42)     // QR code
+                if (type == 42)     // vertical barcode
                 {
                     double h1 = h + (int)e.HorizontalChange * -1;
                     double x1 = x + (int)(e.HorizontalChange * 0.9);
@@ -285,7 +285,7 @@ namespace チケットクリエーター
             {
                 mainWindow.parts.GetPartsLocation(LabelNo, PartsNo, out x, out y, out w, out h);
 
-                if (type == 42)     // QR code
+                if (type == 42)     // vertical barcode
                 {
                     if (e.HorizontalChange > 0)
                     {
@@ -383,10 +383,10 @@ namespace チケットクリエーター
                     this.Width = w1;
                 }
 
-                // The location is stored before the bar sizes are recalculated, so the bar math
+                // The location is stored before the font size is recalculated, so the math
                 // below uses the clamped w1 and h1.
                 mainWindow.parts.SetPartsLocation(LabelNo, PartsNo, x1, y1, w1, h1);
-                // A move (mode 1) keeps the size as it is, so bar sizes are not recalculated; the
+                // A move (mode 1) keeps the size as it is, so the font size is not recalculated; the
                 // event is still raised so listeners redraw.
                 if (mode == 1)
                 {
@@ -396,7 +396,7 @@ namespace チケットクリエーター
 
                 if (type == 31 || type == 32 || type == 33 || type == 36 || type == 57)
                 {
-                    if (mainWindow.parts.GetIntData(LabelNo, PartsNo, 4) == 0)      //  QR code以外
+                    if (mainWindow.parts.GetIntData(LabelNo, PartsNo, 4) == 0)      //  zoom off
                     {
                         int n = mainWindow.parts.GetIntData(LabelNo, PartsNo, 14);
                         // Data item 14 is used as a divisor below; forcing it to at least 1 avoids
@@ -406,7 +406,7 @@ namespace チケットクリエーター
                         double XPich, YPich, Kaban;
                         mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 11, out XPich, out YPich, out Kaban);
 
-                        if (type == 31)     // CODE39
+                        if (type == 31)     // vertical text
                         {
                             if (XPich != 0 && n > 1)
                             {
@@ -414,13 +414,13 @@ namespace チケットクリエーター
                             }
                             else
                             {
-                                // With no pitch value or a single count, the bar size is just the
+                                // With no pitch value or a single line, the font size is just the
                                 // width split evenly, for example 120 / 4 = 30.
                                 mainWindow.parts.SetDoubleData(LabelNo, PartsNo, 5, w1 / n);
                             }
                         }
 
-                        if (type == 32)     // ITF
+                        if (type == 32)     // horizontal text
                         {
                             if (YPich != 0 && n > 1)
                             {
@@ -431,7 +431,7 @@ namespace チケットクリエーター
                                 mainWindow.parts.SetDoubleData(LabelNo, PartsNo, 5, h1 / n);
                             }
                         }
-                        if (type == 33)     // CODE 128
+                        if (type == 33)     // clockwise text
                         {
                             if (XPich != 0 && n > 1)
                             {
@@ -442,12 +442,12 @@ namespace チケットクリエーター
                                 mainWindow.parts.SetDoubleData(LabelNo, PartsNo, 5, w1 / n);
                             }
                         }
-                        if (type == 36)     // NET NW-7
+                        if (type == 36)     // symbol
                         {
                             // For type 36 the full height is stored without dividing by the count.
                             mainWindow.parts.SetDoubleData(LabelNo, PartsNo, 5, h1);
                         }
-                        if (type == 57)     // NET JAN-8/13
+                        if (type == 57)     // serial number
                         {
                             if (YPich != 0 && n > 1)
                             {
@@ -531,9 +531,7 @@ namespace チケットクリエーター
         /// <param name="e"></param>
         private void Thumb_DragCompleted(object sender, DragCompletedEventArgs e)
         {
-            {
-                this.Cursor = Cursors.Arrow;
-            }
+            this.Cursor = Cursors.Arrow;
         }
 
         private void Thumb_MouseEnter(object sender, MouseEventArgs e)
@@ -588,11 +586,11 @@ namespace チケットクリエーター
         void XPichCal(double w1, double xPich, int n)
         {
             // With n at 1 or less nothing is changed here, so the n == 1 branch below never runs
-            // and the caller's w1 / n path sets the bar width instead.
+            // and the caller's w1 / n path sets the font size instead.
             if (n <= 1) return;
             try
             {
-                double barWidth = mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 5);
+                double fontSize = mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 5);
                 if (n == 1)
                 {
                     mainWindow.parts.SetDoubleData(LabelNo, PartsNo, 5, w);
@@ -603,29 +601,29 @@ namespace チケットクリエーター
                 // with w1 tells whether the element shrank or grew.
                 if (w > w1)
                 {
-                    // Narrows the bar in steps of 0.1 until the computed total width w2 = bar * (1
-                    // + xPich * 0.3) * (n - 1) + bar drops below w1. Example: bar 2.0, xPich 1, n
+                    // Lowers the size in steps of 0.1 until the computed total width w2 = size * (1
+                    // + xPich * 0.3) * (n - 1) + size drops below w1. Example: size 2.0, xPich 1, n
                     // 3 gives 2.0 * 1.3 * 2 + 2.0 = 7.2.
                     for (int i = 0; i < 100; i++)
                     {
-                        barWidth = barWidth - 0.1;
-                        w2 = barWidth * (1 + xPich * 0.3) * (n - 1) + barWidth;
+                        fontSize = fontSize - 0.1;
+                        w2 = fontSize * (1 + xPich * 0.3) * (n - 1) + fontSize;
                         if (w1 > w2) break;
                     }
                 }
 
                 else
                 {
-                    // Widens the bar in 0.1 steps until w2 exceeds w1; after 100 steps the bar has
+                    // Raises the size in 0.1 steps until w2 exceeds w1; after 100 steps the size has
                     // changed by at most 10 and the loop stops even if w1 is not reached.
                     for (int i = 0; i < 100; i++)
                     {
-                        barWidth = barWidth + 0.1;
-                        w2 = barWidth * (1 + xPich * 0.3) * (n - 1) + barWidth;
+                        fontSize = fontSize + 0.1;
+                        w2 = fontSize * (1 + xPich * 0.3) * (n - 1) + fontSize;
                         if (w1 < w2) break;
                     }
                 }
-                mainWindow.parts.SetDoubleData(LabelNo, PartsNo, 5, barWidth);
+                mainWindow.parts.SetDoubleData(LabelNo, PartsNo, 5, fontSize);
             }
             catch { }
         }
@@ -638,7 +636,7 @@ namespace チケットクリエーター
             try
             {
 
-                double barHeight = mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 5);
+                double fontSize = mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 5);
                 if (n == 1)
                 {
                     mainWindow.parts.SetDoubleData(LabelNo, PartsNo, 5, w);
@@ -649,8 +647,8 @@ namespace チケットクリエーター
                 {
                     for (int i = 0; i < 100; i++)
                     {
-                        barHeight = barHeight - 0.1;
-                        w2 = barHeight * (1 + yPich * 0.3) * (n - 1) + barHeight;
+                        fontSize = fontSize - 0.1;
+                        w2 = fontSize * (1 + yPich * 0.3) * (n - 1) + fontSize;
                         if (h1 > w2) break;
                     }
                 }
@@ -659,12 +657,12 @@ namespace チケットクリエーター
                 {
                     for (int i = 0; i < 100; i++)
                     {
-                        barHeight = barHeight + 0.1;
-                        w2 = barHeight * (1 + yPich * 0.3) * (n - 1) + barHeight;
+                        fontSize = fontSize + 0.1;
+                        w2 = fontSize * (1 + yPich * 0.3) * (n - 1) + fontSize;
                         if (h1 < w2) break;
                     }
                 }
-                mainWindow.parts.SetDoubleData(LabelNo, PartsNo, 5, barHeight);
+                mainWindow.parts.SetDoubleData(LabelNo, PartsNo, 5, fontSize);
             }
             catch { }
         }

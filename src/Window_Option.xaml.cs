@@ -19,8 +19,7 @@ namespace チケットクリエーター
         {
             InitializeComponent();
             FileVersionInfo vi = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location);
-            string _versionstr = string.Format("バージョン　{0}.{1}.{2}",vi.FileMajorPart,vi.FileMinorPart,vi.FileBuildPart);
-            verLabel.Content = _versionstr;
+            verLabel.Content = string.Format("バージョン　{0}.{1}.{2}",vi.FileMajorPart,vi.FileMinorPart,vi.FileBuildPart);
 
             DateTime dt = new FileInfo(Assembly.GetExecutingAssembly().Location).CreationTime;
             build.Content = "Build " + dt.ToString("yyyy/MM/dd",CultureInfo.CreateSpecificCulture("en-US"));
@@ -55,22 +54,16 @@ namespace チケットクリエーター
                 button2.Visibility = Visibility.Hidden;
             }
             //--
-            int n;
-            
-            n = mainWindow.setting.GetIntValue("OffsetX", 0);
-            offsetX.Value = n;
-            n = mainWindow.setting.GetIntValue("OffsetY", 0);
-            offsetY.Value = n;
+            offsetX.Value = mainWindow.setting.GetIntValue("OffsetX", 0);
+            offsetY.Value = mainWindow.setting.GetIntValue("OffsetY", 0);
 
         }
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            int? n;
-            n = offsetX.Value;
+            int? n = offsetX.Value;
             if (!n.HasValue)
                 n = 0;
-            int? n2;
-            n2 = offsetY.Value;
+            int? n2 = offsetY.Value;
             if (!n2.HasValue)
                 n2 = 0;
 

@@ -1,9 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media.Effects;
-
-using System.Windows.Documents.Serialization;
-using System.Windows.Xps.Serialization;
 
 namespace チケットクリエーター
 {

@@ -616,12 +616,11 @@ namespace チケットクリエーター
         private void Application_Startup(object sender, StartupEventArgs e)
         {
             // If another copy is running, it is brought forward and this one exits.
-            Process Other = GetPreviousProcess();
-            if (Other != null)
+            Process other = GetPreviousProcess();
+            if (other != null)
             {
                 //メインウィンドウを探し、アクティブにする。
-                IntPtr hWnd;
-                hWnd = Other.MainWindowHandle;
+                IntPtr hWnd = other.MainWindowHandle;
                 // A minimized window is restored first, so bringing it to the front shows it.
                 if (IsIconic(hWnd))
                 {
