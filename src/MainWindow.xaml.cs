@@ -842,9 +842,9 @@ namespace チケットクリエーター
                     parts.GetLabelSize(cnt - 1, out nW, out nH);
                     parts.SetLabelSize(cnt, nW, nH);
 
-                    int nPager, nCut, nDist;
-                    parts.GetLabelCutData(cnt - 1, out nPager, out nCut, out nDist);
-                    parts.SetLabelCutData(cnt, nPager, nCut, nDist);
+                    int nStyle, nBack, nCount;
+                    parts.GetLabelCutData(cnt - 1, out nStyle, out nBack, out nCount);
+                    parts.SetLabelCutData(cnt, nStyle, nBack, nCount);
                 }
                 else
                 {

@@ -134,12 +134,12 @@ namespace チケットクリエーター
 
         // 切取り
 
-        int x1, y1, scirclecut;
-        this.mainWindow.parts.GetLabelCutData(this.labelNo, out x1, out y1, out scirclecut);
+        int cutStyle, back, count;
+        this.mainWindow.parts.GetLabelCutData(this.labelNo, out cutStyle, out back, out count);
 
-        if(x1 != 3)
+        if(cutStyle != 3)
         {
-          // Unless x1 is 3, a grey rectangle marks the label edge. Its width comes from the label
+          // Unless cutStyle is 3, a grey rectangle marks the label edge. Its width comes from the label
           // size in dots and its height from the canvas height.
           CreateRect(0, 0, sizex, this.canvas1.Height, 1, 0, Brushes.DarkGray);
         }
@@ -154,7 +154,7 @@ namespace チケットクリエーター
 
         // コーナー
 
-        if(x1 == 0)
+        if(cutStyle == 0)
         {
           //        ;'---切り取りコーナー---
           //                ;'矢印
@@ -163,7 +163,7 @@ namespace チケットクリエーター
           CreateBorder(-20, this.canvas1.Height, 20, 20, 0, 1, 1, 0);
           CreateBorder(sizex, this.canvas1.Height, 20, 20, 1, 1, 0, 0);
         }
-        else if(x1 == 1)
+        else if(cutStyle == 1)
         {
           //        ;---外向き矢印---
           CreateBorder(-40, -20, 20, 20, 0, 0, 1, 1);
@@ -176,7 +176,7 @@ namespace チケットクリエーター
           CreateBorder(sizex + 10, this.canvas1.Height, 20, 20, 1, 1, 0, 0);
           CreateBorder(sizex, this.canvas1.Height + 10, 20, 20, 1, 1, 0, 0);
         }
-        else if(x1 == 2)
+        else if(cutStyle == 2)
         {
           //        ;---内向き矢印---
           CreateBorder(0, 0, 20, 20, 1, 1, 0, 0);
