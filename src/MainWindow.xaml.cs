@@ -1,16 +1,10 @@
 using System;
-using System.Linq;
 using System.Windows;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Shapes;
-using System.Windows.Threading;
 using System.IO;
-using System.Printing;
-using System.Windows.Xps;
-using Microsoft.Win32;
 
 
 namespace チケットクリエーター

@@ -1,11 +1,9 @@
 using System;
 using System.Text;
 using System.Windows;
-using System.Windows.Controls;
 using System.Diagnostics;
 using System.IO;
 using System.Security.Cryptography;
-using System.Windows.Input;
 using System.Reflection;
 using System.Globalization;
 
