@@ -1,13 +1,7 @@
 using System;
-using System.IO.Ports;
-using System.Security.Principal;
-using System.Text;
-using System.Windows;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
 using System.Windows.Controls;
 using System.Windows.Shapes;
-using System.Printing;
 
 
 namespace チケットクリエーター

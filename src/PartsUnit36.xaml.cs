@@ -1,10 +1,7 @@
 using System;
-using System.IO;
 using System.Windows.Controls;
 using WaterTrans.TypeLoader;
 using System.Windows.Media;
-using System.Windows.Shapes;
-using System.Windows;
 
 namespace チケットクリエーター
 {

@@ -1,13 +1,7 @@
 using System;
-using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using System.Resources;  
-using Microsoft.Win32;
-using System.Windows.Threading;
-using Gma.QrCodeNet.Encoding;
-using Gma.QrCodeNet.Encoding.Windows.Render;
 using WaterTrans.TypeLoader;
 /// <summary>
 /// 連番

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Collections.Generic;
 using System.Printing;
 using System.Windows.Xps;
-using System.IO;
 using System.Windows.Documents;
 using System.Windows.Markup;
 using System.Windows.Media;

@@ -5,7 +5,6 @@ using System.Windows.Media;
 using System.Windows.Markup;
 using System.Windows.Interop;
 using System.ComponentModel;
-using System.Windows.Controls;
 
 namespace チケットクリエーター
 {

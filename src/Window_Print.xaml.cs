@@ -2,23 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows;
-using System.Windows.Annotations;
-using System.Windows.Annotations.Storage;
-using System.Windows.Automation;
-using System.Windows.Automation.Peers;
-using System.Windows.Baml2006;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
-using System.Windows.Ink;
-using System.Windows.Input;
-using System.Windows.Markup;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
-using System.Windows.Media.Effects;
-using System.Windows.Media.TextFormatting;
-using System.Windows.Shapes;
-using System.Windows.Threading;
 using System.Windows.Xps.Serialization;
 
 namespace チケットクリエーター 
