@@ -1,10 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Resources;  
-using Microsoft.Win32;
-using System.Windows.Threading;
-using Gma.QrCodeNet.Encoding;
-using Gma.QrCodeNet.Encoding.Windows.Render;
 
 
 /// 線・直線

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using System.Windows.Interop;
 using System.Windows.Input;
 
 using System.IO;
