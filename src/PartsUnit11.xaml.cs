@@ -6,7 +6,7 @@ namespace チケットクリエーター
     /// <summary>
     /// partsunit11_直線.xaml の相互作用ロジック
     /// </summary>
-    public partial class PartsUnit11 : UserControl, チケットクリエーター.IPartsUnitInterface
+    public partial class PartsUnit11 : UserControl, IPartsUnitInterface
     {
         public MainWindow mainWindow = null;
         public int labelNo

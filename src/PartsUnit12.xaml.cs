@@ -5,7 +5,7 @@ namespace チケットクリエーター
     /// <summary>
     /// partsunit12_長方形.xaml の相互作用ロジック
     /// </summary>
-    public partial class PartsUnit12 : UserControl, チケットクリエーター.IPartsUnitInterface
+    public partial class PartsUnit12 : UserControl, IPartsUnitInterface
     {
         public MainWindow mainWindow = null;
         public int labelNo

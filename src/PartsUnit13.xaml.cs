@@ -5,7 +5,7 @@ namespace チケットクリエーター
     /// <summary>
     /// partsunit13_円.xaml の相互作用ロジック
     /// </summary>
-    public partial class PartsUnit13 : UserControl, チケットクリエーター.IPartsUnitInterface
+    public partial class PartsUnit13 : UserControl, IPartsUnitInterface
     {
         public MainWindow mainWindow = null;
         public int labelNo

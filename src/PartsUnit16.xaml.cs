@@ -7,7 +7,7 @@ namespace チケットクリエーター
     /// <summary>
     /// partsunit16_イメージ.xaml の相互作用ロジック
     /// </summary>
-    public partial class PartsUnit16 : UserControl, チケットクリエーター.IPartsUnitInterface
+    public partial class PartsUnit16 : UserControl, IPartsUnitInterface
     {
         public MainWindow mainWindow = null;
         public int labelNo

@@ -117,7 +117,7 @@ namespace チケットクリエーター
 			{
 				fontName = str;
 				Typeface myTypeface = new Typeface(fontName);
-				GlyphTypeface gtf2 = new GlyphTypeface();
+				GlyphTypeface gtf2;
 				if (myTypeface.TryGetGlyphTypeface(out gtf2) == false)
 				{
 					fontUri = null;
@@ -268,7 +268,6 @@ namespace チケットクリエーター
 			{
 				PaintText3(canvas1);
 			}
-			return;
 		}
 
 		//縦書きテキスト
@@ -339,7 +338,7 @@ namespace チケットクリエーター
 					y = fontSize;
 					continue;
 				}
-				ushort w = GetGlyphIndex1(gtfJP, gw0);
+				ushort w = GetGlyphIndex(gtfJP, gw0);
 
 				//縦書き用のグリフに置換
 				if (b英文回転 && vrt2.Count != 0)
@@ -490,7 +489,6 @@ namespace チケットクリエーター
 			{
 				view1.Stretch = Stretch.Fill;
 			}
-			return;
 		}
 
 		//横書きテキスト
@@ -502,8 +500,7 @@ namespace チケットクリエーター
 			double y1 = 0;
 
 			//各文字の幅を計算
-			WaterTrans.TypeLoader.PositionInfo pinfo;
-			pinfo = new WaterTrans.TypeLoader.PositionInfo();
+			WaterTrans.TypeLoader.PositionInfo pinfo = new WaterTrans.TypeLoader.PositionInfo();
 			bool Bメトリック無し必要 = false;
 			wd = 0;
 			hi = fontSize;
@@ -542,7 +539,7 @@ namespace チケットクリエーター
 					continue;
 				}
 
-				ushort w = GetGlyphIndex1(gtfJP, gw0);
+				ushort w = GetGlyphIndex(gtfJP, gw0);
 
 				//インデックスから調整機能を取得
 				if (bプロポ && palt.HasAdjustment(w))
@@ -659,7 +656,6 @@ namespace チケットクリエーター
 			{
 				view1.Stretch = Stretch.Fill;
 			}
-			return;
 		}
 
 		//横書き時計回りテキスト
@@ -722,7 +718,7 @@ namespace チケットクリエーター
 					continue;
 				}
 
-				ushort w = GetGlyphIndex1(gtfJP, gw0);
+				ushort w = GetGlyphIndex(gtfJP, gw0);
 
 				//インデックスから調整機能を取得
 				if (bプロポ && palt.HasAdjustment(w))
@@ -839,16 +835,14 @@ namespace チケットクリエーター
 			{
 				view1.Stretch = Stretch.Fill;
 			}
-			return;
 		}
 
 		//インデックスを取得
-		private ushort GetGlyphIndex1(GlyphTypeface gtf, int c)
+		private ushort GetGlyphIndex(GlyphTypeface gtf, int c)
 		{
-			int wu = c;
-			if (gtf.CharacterToGlyphMap.ContainsKey(wu))
+			if (gtf.CharacterToGlyphMap.ContainsKey(c))
 			{
-				return gtf.CharacterToGlyphMap[wu];
+				return gtf.CharacterToGlyphMap[c];
 			}
 			//該当の文字がない場合は「?」を使う
 			if (gtf.CharacterToGlyphMap.ContainsKey(63))
@@ -865,7 +859,7 @@ namespace チケットクリエーター
 			{
 				ct = textData[0];
 			}
-			ushort c1 = GetGlyphIndex1(gtfJP, ct);
+			ushort c1 = GetGlyphIndex(gtfJP, ct);
 			Geometry gm = gtfJP.GetGlyphOutline(c1, fontSize, fontSize);
 			//縦書きと横書きとで、保持しているフォントが違うので、オフセット値は外部で指定
 			double o1 = 0;

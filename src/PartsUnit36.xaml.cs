@@ -79,8 +79,7 @@ namespace チケットクリエーター
                 brush1 = cBrush1.SetData(brush1String);
             }
 
-            int i = mainWindow.parts.GetIntData(LabelNo, PartsNo, 4);
-            zoomMode = i == 0 ? false : true;
+            zoomMode = mainWindow.parts.GetIntData(LabelNo, PartsNo, 4) != 0;
 
             fontSize = mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 5);
             bool flag = false;
@@ -90,15 +89,15 @@ namespace チケットクリエーター
             {
                 fontName = name;
                 Typeface typeFace = new Typeface(fontName);
-                GlyphTypeface gPhotypeFace = new GlyphTypeface();
+                GlyphTypeface glyphTypeface;
                 // If the family has no glyph typeface, Paint stops here and fontName is already
                 // updated, so the next Paint with the same name will not retry the lookup.
-                if (!typeFace.TryGetGlyphTypeface(out gPhotypeFace))
+                if (!typeFace.TryGetGlyphTypeface(out glyphTypeface))
                 {
                     fontUri = null;
                     return;
                 }
-                else { fontUri = gPhotypeFace.FontUri; }
+                else { fontUri = glyphTypeface.FontUri; }
                 flag = true;
             }
 
@@ -242,10 +241,9 @@ namespace チケットクリエーター
         /// </summary>
         private ushort GetGlyphIndex(GlyphTypeface gtf, int c)
         {
-            int code = c;
-            if (gtf.CharacterToGlyphMap.ContainsKey(code))
+            if (gtf.CharacterToGlyphMap.ContainsKey(c))
             {
-                return gtf.CharacterToGlyphMap[code];
+                return gtf.CharacterToGlyphMap[c];
             }
             if (gtf.CharacterToGlyphMap.ContainsKey(0x20))
             {

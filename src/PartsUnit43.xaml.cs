@@ -44,26 +44,26 @@ namespace チケットクリエーター
             //Code
             string text = mainWindow.parts.GetBase64Data(LabelNo, PartsNo, 3);
 
-            //Level
-            int level = mainWindow.parts.GetIntData(LabelNo, PartsNo, 2);
+            //Quiet zone
+            int quietZone = mainWindow.parts.GetIntData(LabelNo, PartsNo, 2);
             // Values other than 0, 1 and 2 leave the previous quiet zone unchanged.
-            if (level == 0) { bcr.QuietZoneModule = QuietZoneModules.Zero; }
-            if (level == 1) { bcr.QuietZoneModule = QuietZoneModules.Two; }
-            if (level == 2) { bcr.QuietZoneModule = QuietZoneModules.Four; }
+            if (quietZone == 0) { bcr.QuietZoneModule = QuietZoneModules.Zero; }
+            if (quietZone == 1) { bcr.QuietZoneModule = QuietZoneModules.Two; }
+            if (quietZone == 2) { bcr.QuietZoneModule = QuietZoneModules.Four; }
 
-            //Coodlevel
-            int coodlevel = mainWindow.parts.GetIntData(LabelNo, PartsNo, 4);
+            //Error correction level
+            int eccLevel = mainWindow.parts.GetIntData(LabelNo, PartsNo, 4);
             // The values 0 to 3 select L, M, Q and H; any other value keeps the previous level.
-            if (coodlevel == 0) { bcr.ErrorCorrectLevel = Gma.QrCodeNet.Encoding.ErrorCorrectionLevel.L; }
-            if (coodlevel == 1) { bcr.ErrorCorrectLevel = Gma.QrCodeNet.Encoding.ErrorCorrectionLevel.M; }
-            if (coodlevel == 2) { bcr.ErrorCorrectLevel = Gma.QrCodeNet.Encoding.ErrorCorrectionLevel.Q; }
-            if (coodlevel == 3) { bcr.ErrorCorrectLevel = Gma.QrCodeNet.Encoding.ErrorCorrectionLevel.H; }
+            if (eccLevel == 0) { bcr.ErrorCorrectLevel = Gma.QrCodeNet.Encoding.ErrorCorrectionLevel.L; }
+            if (eccLevel == 1) { bcr.ErrorCorrectLevel = Gma.QrCodeNet.Encoding.ErrorCorrectionLevel.M; }
+            if (eccLevel == 2) { bcr.ErrorCorrectLevel = Gma.QrCodeNet.Encoding.ErrorCorrectionLevel.Q; }
+            if (eccLevel == 3) { bcr.ErrorCorrectLevel = Gma.QrCodeNet.Encoding.ErrorCorrectionLevel.H; }
 
             var brushString = mainWindow.parts.GetStringData(LabelNo, PartsNo, 5);
             if (brushString != brush1String)
             {
                 brush1String = brushString;
-                var black = Colors.Black;
+                var dark = Colors.Black;
                 var stringList = brushString.Split(',');
                 // Only a string with six or more comma-separated entries supplies a colour, taken
                 // from entry 1; otherwise the colour is black.
@@ -71,24 +71,24 @@ namespace チケットクリエーター
                 {
                     // ConvertFromString throws on an unparsable colour, and brush1String is
                     // already updated by then.
-                    black = (Color)ColorConverter.ConvertFromString(stringList[1]);
+                    dark = (Color)ColorConverter.ConvertFromString(stringList[1]);
                 }
-                bcr.DarkColor = black;
+                bcr.DarkColor = dark;
             }
 
             brushString = mainWindow.parts.GetStringData(LabelNo, PartsNo, 6);
             if (brushString != brush2String)
             {
                 brush2String = brushString;
-                var white = Colors.White;
+                var light = Colors.White;
                 var stringList = brushString.Split(',');
                 if (stringList.Length >= 6)
                 {
                     // The light colour defaults to white when the string is short, so the code
                     // keeps its contrast.
-                    white = (Color)ColorConverter.ConvertFromString(stringList[1]);
+                    light = (Color)ColorConverter.ConvertFromString(stringList[1]);
                 }
-                bcr.LightColor = white;
+                bcr.LightColor = light;
             }
 
             // Text goes in last, after quiet zone, level and colours are set.

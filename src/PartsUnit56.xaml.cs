@@ -100,7 +100,7 @@ namespace チケットクリエーター
             #endregion
 
             int ai4 = mainWindow.parts.GetIntData(LabelNo, PartsNo, 4);
-            zoomMode = (ai4 == 0) ? false : true;
+            zoomMode = ai4 != 0;
 
             fontSize = mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 5);
 
@@ -112,7 +112,7 @@ namespace チケットクリエーター
             {
                 fontName = s6;
                 Typeface typeface = new Typeface(fontName);
-                GlyphTypeface glyphTypeface = new GlyphTypeface();
+                GlyphTypeface glyphTypeface;
                 // If the font can't be resolved, the method returns before anything else is read.
                 // fontUri becomes null, so later calls stop at the paintflag check until the font
                 // name changes.
@@ -491,11 +491,10 @@ namespace チケットクリエーター
 
         private ushort GetGlyphIndex(GlyphTypeface gtf, char c)
         {
-            int code = (int)c;
             // Characters missing from the font fall back to the '?' glyph, then to glyph 0.
-            if (gtf.CharacterToGlyphMap.ContainsKey(code))
+            if (gtf.CharacterToGlyphMap.ContainsKey(c))
             {
-                return gtf.CharacterToGlyphMap[code];
+                return gtf.CharacterToGlyphMap[c];
             }
             else if (gtf.CharacterToGlyphMap.ContainsKey(0x003F))
             {

@@ -307,8 +307,8 @@ namespace チケットクリエーター
             mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 11, out column, out row, out spPich);
             // Each pitch step is 30 percent of the font size. At size 20, column 1 gives 26,
             // column 0 gives 20 and column -1 gives 14 per em of advance.
-            xPich = fontSize * (1 + ((double)column * 0.3));
-            yPich = fontSize * (1 + ((double)row * 0.3));
+            xPich = fontSize * (1 + (column * 0.3));
+            yPich = fontSize * (1 + (row * 0.3));
 
             // 影
             s = mainWindow.parts.GetStringData(LabelNo, PartsNo, 12);  // "0.XX,1.YY"
@@ -349,36 +349,36 @@ namespace チケットクリエーター
             // every glyph.
             offsetY = GetOffset(gtfJP);
             // テキストデータを走査し Canvas に個別のパスを追加
-            double wdd = PaintText2_(this.canvas1);
+            double wdd = MeasureText2(this.canvas1);
 
             // The first pass only measures. Format 1 centres the text and format 2 right-aligns it
             // inside the part width: width 100 with text 60 gives 20 and 40. Text wider than the
             // part is never shifted left of 0.
-            double offset_ = 0;
+            double offset = 0;
 
             if (formatType == 1)
             {
-                offset_ = (w - wdd) / 2;
+                offset = (w - wdd) / 2;
 
-                if (offset_ < 0)
+                if (offset < 0)
                 {
-                    offset_ = 0;
+                    offset = 0;
                 }
             }else if(formatType == 2)
             {
-                offset_ = (w - wdd);
-                if (offset_ < 0)
+                offset = (w - wdd);
+                if (offset < 0)
                 {
-                    offset_ = 0;
+                    offset = 0;
                 }
             }
             // A part width of 0 gives nothing to align within, so the text starts at the left
             // edge.
             if (w == 0)
             {
-                offset_ = 0;
+                offset = 0;
             }
-            PaintText2(this.canvas1, offset_);
+            PaintText2(this.canvas1, offset);
         }
 
         /// <summary>
@@ -405,7 +405,7 @@ namespace チケットクリエーター
             y = fontSize;
             for (int i = 0; i < textData.Length; i++)
             {
-                int c = (int)textData[i];
+                int c = textData[i];
                 // Joins a surrogate pair into one code point: D83D followed by DE00 gives 0x10000
                 // + 0x3D * 0x400 + 0x200 = 0x1F600. A high surrogate at the end of the text
                 // throws, the exception is caught, and the value is then looked up alone.
@@ -434,7 +434,7 @@ namespace チケットクリエーター
                     continue;
                 }
 
-                ushort gid = GetGlyphIndex1(gtfJP, c);
+                ushort gid = GetGlyphIndex(gtfJP, c);
 
                 // When both flags are set and the glyph has both adjustments, the proportional one
                 // is used.
@@ -456,8 +456,8 @@ namespace チケットクリエーター
                 // downward.
                 if (isPositioningSupported)
                 {
-                    w = x + (pi.XPlacement * (double)fontSize);
-                    h = y - (pi.YPlacement * (double)fontSize);
+                    w = x + (pi.XPlacement * fontSize);
+                    h = y - (pi.YPlacement * fontSize);
                 }
                 else
                 {
@@ -484,13 +484,13 @@ namespace チケットクリエーター
                     {
                         // Shadow offsets are percentages of the font size: size 40 with offset 5
                         // moves the shadow by 2.
-                        w1 = ((double)fontSize / 100) * shadowX;
+                        w1 = (fontSize / 100) * shadowX;
                     }
                     p1.SetValue(Canvas.LeftProperty, w + w1);
                     w1 = 0;
                     if (shadowY != 0)
                     {
-                        w1 = ((double)fontSize / 100) * shadowY;
+                        w1 = (fontSize / 100) * shadowY;
                     }
                     p1.SetValue(Canvas.TopProperty, h + w1 - offsetY);
                 }
@@ -540,14 +540,14 @@ namespace チケットクリエーター
                     {
                         w1 = 1;
                     }
-                    x = x + (w1 * (double)fontSize) - (w1 * (double)fontSize * (spPich / 10));
+                    x = x + (w1 * fontSize) - (w1 * fontSize * (spPich / 10));
                     isPositioningSupported = false;
                 }
                 else if (isPositioningSupported)
                 {
                     // プロポーショナルの場合
                     x = x +
-                        (gtfJP.AdvanceWidths[gid] * (double)fontSize) +
+                        (gtfJP.AdvanceWidths[gid] * fontSize) +
                         ((pi.XAdvance) * xPich);
                     isPositioningSupported = false;
                 }
@@ -591,7 +591,7 @@ namespace チケットクリエーター
         /// Runs the same layout as PaintText2 but adds no glyph or shadow paths to the canvas. It
         /// returns the resulting width for alignment.
         /// </summary>
-        private double PaintText2_(Canvas cv1)
+        private double MeasureText2(Canvas cv1)
         {
             double x = 0;
             double w;
@@ -609,7 +609,7 @@ namespace チケットクリエーター
             y = fontSize;
             for (int i = 0; i < textData.Length; i++)
             {
-                int c = (int)textData[i];
+                int c = textData[i];
                 if (c >= 0xd800 && c <= 0xDBFF)
                 {
                     try
@@ -633,7 +633,7 @@ namespace チケットクリエーター
                     continue;
                 }
 
-                ushort gid = GetGlyphIndex1(gtfJP, c);
+                ushort gid = GetGlyphIndex(gtfJP, c);
 
                 if (bプロポ && palt.HasAdjustment(gid))
                 {
@@ -651,8 +651,8 @@ namespace チケットクリエーター
 
                 if (isPositioningSupported)
                 {
-                    w = x + (pi.XPlacement * (double)fontSize);
-                    h = y - (pi.YPlacement * (double)fontSize);
+                    w = x + (pi.XPlacement * fontSize);
+                    h = y - (pi.YPlacement * fontSize);
                 }
                 else
                 {
@@ -673,13 +673,13 @@ namespace チケットクリエーター
                     double w1 = 0;
                     if (shadowX != 0)
                     {
-                        w1 = ((double)fontSize / 100) * shadowX;
+                        w1 = (fontSize / 100) * shadowX;
                     }
                     p1.SetValue(Canvas.LeftProperty, w + w1);
                     w1 = 0;
                     if (shadowY != 0)
                     {
-                        w1 = ((double)fontSize / 100) * shadowY;
+                        w1 = (fontSize / 100) * shadowY;
                     }
                     p1.SetValue(Canvas.TopProperty, h + w1 - offsetY);
                 }
@@ -725,14 +725,14 @@ namespace チケットクリエーター
                     {
                         w1 = 1;
                     }
-                    x = x + (w1 * (double)fontSize) - (w1 * (double)fontSize * (spPich / 10));
+                    x = x + (w1 * fontSize) - (w1 * fontSize * (spPich / 10));
                     isPositioningSupported = false;
                 }
                 else if (isPositioningSupported)
                 {
                     // プロポーショナルの場合
                     x = x +
-                        (gtfJP.AdvanceWidths[gid] * (double)fontSize) +
+                        (gtfJP.AdvanceWidths[gid] * fontSize) +
                         ((pi.XAdvance) * xPich);
                     isPositioningSupported = false;
                 }
@@ -773,13 +773,12 @@ namespace チケットクリエーター
         /// Falls back to the "?" glyph when the font lacks the character, and to glyph 0 when the
         /// font also lacks "?".
         /// </summary>
-        private ushort GetGlyphIndex1(GlyphTypeface gtf, int c)
+        private ushort GetGlyphIndex(GlyphTypeface gtf, int c)
         {
-            int utf32 = c;
-            if (gtf.CharacterToGlyphMap.ContainsKey(utf32))
+            if (gtf.CharacterToGlyphMap.ContainsKey(c))
             {
                 // 対応する Unicode が存在する場合 => Unicode の字形
-                return gtf.CharacterToGlyphMap[utf32];
+                return gtf.CharacterToGlyphMap[c];
             }
             else
             {
@@ -805,7 +804,7 @@ namespace チケットクリエーター
             {
                 mchr = textData[0];
             }
-            ushort gid = GetGlyphIndex1(gtfJP, mchr);
+            ushort gid = GetGlyphIndex(gtfJP, mchr);
             Geometry ig = gtfJP.GetGlyphOutline(gid, fontSize, fontSize);
 
             double offsY = 0;
