@@ -50,10 +50,10 @@ namespace チケットクリエーター
                 }
                 // With f2 set, fonts under 10000 glyphs and these named ExtB fonts are dropped.
                 if ((f2 == 1)
-                    && ((font.conboFont == "新細明體-ExtB")
-                    || (font.conboFont == "細明體_HKSCS-ExtB")
-                    || (font.conboFont == "SimSun-ExtB")
-                    || (font.conboFont == "細明體-ExtB")
+                    && ((font.comboFont == "新細明體-ExtB")
+                    || (font.comboFont == "細明體_HKSCS-ExtB")
+                    || (font.comboFont == "SimSun-ExtB")
+                    || (font.comboFont == "細明體-ExtB")
                     || (font.codeCount < 10000)))
                 {
                     continue;
@@ -84,15 +84,15 @@ namespace チケットクリエーター
                 {
                     if (Sw)
                     {
-                        // Symbol fonts are given "MS ゴシック" as their conboFont. Clearing the flag
+                        // Symbol fonts are given "MS ゴシック" as their comboFont. Clearing the flag
                         // restores the font's own name.
                         font.Symbol = true;
-                        font.conboFont = "MS ゴシック";
+                        font.comboFont = "MS ゴシック";
                     }
                     else
                     {
                         font.Symbol = false;
-                        font.conboFont = font.Name;
+                        font.comboFont = font.Name;
                     }
                     break;
                 }
@@ -213,7 +213,7 @@ namespace チケットクリエーター
         private Uri _fontUri;
 
         private string _name;
-        private string _conboFont;
+        private string _comboFont;
 
         public SingleGlyphConverter vert;
         public SingleGlyphConverter vrt2;
@@ -231,21 +231,21 @@ namespace チケットクリエーター
             }
             set
             {
-                // Setting Name also resets conboFont to the same value, so set Name before any
-                // other conboFont value.
+                // Setting Name also resets comboFont to the same value, so set Name before any
+                // other comboFont value.
                 _name = value;
-                _conboFont = value;
+                _comboFont = value;
             }
         }
-        public string conboFont
+        public string comboFont
         {
             get
             {
-                return (_conboFont);
+                return (_comboFont);
             }
             set
             {
-                _conboFont = value;
+                _comboFont = value;
             }
         }
 
@@ -292,8 +292,7 @@ namespace チケットクリエーター
 
             try
             {
-                GlyphTypeface glyphsS;
-                glyphsS = new GlyphTypeface(fontUri, StyleSimulations.None);
+                GlyphTypeface glyphsS = new GlyphTypeface(fontUri, StyleSimulations.None);
                 // The symbol flag is only ever set here, never cleared, so an earlier true value
                 // stays.
                 if (glyphsS.Symbol)
@@ -301,10 +300,9 @@ namespace チケットクリエーター
                     Symbol = true;
                 }
                 codeCount = glyphs.GlyphCount;
-                int face = 0;
                 // The fragment of a font-collection URI selects the face index, e.g. "#2" becomes
                 // face 2. A URI without a fragment reads face 0.
-                face = fontUri.Fragment == "" ? 0 : int.Parse(fontUri.Fragment.Replace("#", ""));
+                int face = fontUri.Fragment == "" ? 0 : int.Parse(fontUri.Fragment.Replace("#", ""));
                 TypefaceInfo faceInfo;
                 using (Stream s = glyphs.GetFontStream()) faceInfo = new TypefaceInfo(s, face);
                 vert = faceInfo.GetVerticalGlyphConverter();

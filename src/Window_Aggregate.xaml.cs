@@ -41,7 +41,7 @@ namespace チケットクリエーター
             // choices. Saved paper indices refer to the shortened list.
             comboBox1.Items.RemoveAt(10);
 
-            fontList = GetFontLsit();
+            fontList = GetFontList();
             comboBox2.ItemsSource = fontList;
         }
 
@@ -354,7 +354,7 @@ namespace チケットクリエーター
             {
                 page++;
             }
-            var documnt = new FixedDocument();
+            var document = new FixedDocument();
             for (int i = 0; i < page; i++)
             {
                 Window_Aggregate10 imageA = new Window_Aggregate10
@@ -379,9 +379,9 @@ namespace チケットクリエーター
                 // pixels for the page.
                 pImg.Width = SheetClass.MillitoDot(sheetWidth);
                 pImg.Height = SheetClass.MillitoDot(sheetHight);
-                documnt.DocumentPaginator.PageSize = new Size(pImg.Width, pImg.Height);
+                document.DocumentPaginator.PageSize = new Size(pImg.Width, pImg.Height);
                 var pageContent = CreatePage(1, pImg, 0, 0);
-                documnt.Pages.Add(pageContent);
+                document.Pages.Add(pageContent);
 
                 // Each page is built in a temporary Window_Aggregate10 and only its canvas is
                 // kept, so that window is closed straight away.
@@ -418,15 +418,15 @@ namespace チケットクリエーター
                     var pImg = imageA.canvas1;
                     pImg.Width = SheetClass.MillitoDot(sheetWidth);
                     pImg.Height = SheetClass.MillitoDot(sheetHight);
-                    documnt.DocumentPaginator.PageSize = new Size(pImg.Width, pImg.Height);
+                    document.DocumentPaginator.PageSize = new Size(pImg.Width, pImg.Height);
                     var pageContent = CreatePage(1, pImg, 0, 0);
-                    documnt.Pages.Add(pageContent);
+                    document.Pages.Add(pageContent);
 
                     imageA.Close();
                 }
             }
 
-            docViewer.Document = documnt;
+            docViewer.Document = document;
             docViewer.FitToWidth();
         }
 
@@ -450,8 +450,8 @@ namespace チケットクリエーター
 
             if (nPrintMethod != 1)
             {
-                FixedPage.SetLeft(printCanvas, (double)adjustX * 0.37795);
-                FixedPage.SetTop(printCanvas, (double)adjustY * 0.37795);
+                FixedPage.SetLeft(printCanvas, adjustX * 0.37795);
+                FixedPage.SetTop(printCanvas, adjustY * 0.37795);
             }
             fixedPage.Width = printCanvas.Width;
             fixedPage.Height = printCanvas.Height;
@@ -514,7 +514,7 @@ namespace チケットクリエーター
             }
         }
         //---------------------------------------
-        public List<string> GetFontLsit()
+        public List<string> GetFontList()
         {                                       // Fontニューズからフォント名一覧をもらう
             List<string> list = new List<string>();        // リストの初期化
             string family;

@@ -120,12 +120,12 @@ namespace チケットクリエーター
             canvas1.Children.Add(border);
         }
         //---------------------------------------------------------
-        void CreateText(string text, double fontSize, Brush brush, double x, double y, double widh,double height,HorizontalAlignment hAlign, VerticalAlignment vAlign)
+        void CreateText(string text, double fontSize, Brush brush, double x, double y, double width,double height,HorizontalAlignment hAlign, VerticalAlignment vAlign)
         {
             var cControl = new ContentControl();
             Canvas.SetLeft(cControl, x);
             Canvas.SetTop(cControl, y);
-            cControl.Width = widh;
+            cControl.Width = width;
             cControl.Height = height;
             var text1 = new TextBlock();
             text1.Text = text;

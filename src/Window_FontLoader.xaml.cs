@@ -90,11 +90,11 @@ namespace チケットクリエーター
                 //check Symbol
                 if (fontdata.Symbol)
                 {
-                    fontdata.conboFont = "MS ゴシック";
+                    fontdata.comboFont = "MS ゴシック";
                 }
                 else if (iFont.CheckSymbolList(szName))
                 {
-                    fontdata.conboFont = "MS ゴシック";
+                    fontdata.comboFont = "MS ゴシック";
                     fontdata.Symbol = true;
                 }
 

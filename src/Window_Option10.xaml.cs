@@ -43,7 +43,7 @@ namespace チケットクリエーター
             font.Symbol   = true;
             // A font moved to the pictograph list gets "MS ゴシック" as its combo font; moving it back
             // restores its own name.
-            font.conboFont = "MS ゴシック";
+            font.comboFont = "MS ゴシック";
 
             // Both lists are re-filtered after Symbol changes, so the font leaves the left list
             // and shows up in the right one; Refresh redraws the rows even if Filter hands back
@@ -64,7 +64,7 @@ namespace チケットクリエーター
             if (font == null) return;
 
             font.Symbol   = false;
-            font.conboFont = font.Name;
+            font.comboFont = font.Name;
 
             mainWindow.iFont.Filter(0, 0, 0, 0, ref fontList1);
             listBox1.ItemsSource = fontList1;

@@ -44,8 +44,8 @@ namespace チケットクリエーター
 
             int h = sheetHight - (tMargin + bMargin);
             int w = sheetWidth - (lMargin + rMargin);
-            int nSheetHaisen, nCutMode, nNum;
-            mainWindow.parts.GetLabelCutData(0, out nSheetHaisen, out nCutMode, out nNum);
+            int nStyle, nBack, nNum;
+            mainWindow.parts.GetLabelCutData(0, out nStyle, out nBack, out nNum);
             // A count outside 0 to 500 is replaced with 50.
             if (nNum < 0 || nNum > 500) nNum = 50;
             int rowCount = h / partH;
@@ -77,9 +77,9 @@ namespace チケットクリエーター
                 PageContent acPageContent = CreatePage(0, canvas, 0,0);
                 acFixedDocument.Pages.Add(acPageContent);
                 win.Close();
-                // Cut mode 1 adds a back page after each front page, drawn from label 1 and
+                // The back flag adds a back page after each front page, drawn from label 1 and
                 // shifted by the saved OffsetX/OffsetY.
-                if (nCutMode == 1)
+                if (nBack == 1)
                 {
                     Window_Print10 win2 = new Window_Print10() { mainWindow = mainWindow, sheetHight = sheetHight, sheetWidth = sheetWidth, page = rep, nMax = nNum };
                     win2.grid1.Children.Clear();
@@ -113,7 +113,7 @@ namespace チケットクリエーター
                     mainWindow.parts.SetStringData(0, i, 2, "99999".Substring(0, nKeta));
                 }
             }
-            if (nCutMode == 1)
+            if (nBack == 1)
             {
                 for (int i = mainWindow.parts.GetPartsCount(1); i >= 1; i--)
                 {
@@ -246,8 +246,7 @@ namespace チケットクリエーター
             int h = sheetHight - (tMargin + bMargin);
             int w = sheetWidth - (lMargin + rMargin);
 
-            string lineColer = mainWindow.parts.GetGuidLineColor();
-            lineBrush = mainWindow.GetBrush(lineColer);
+            lineBrush = mainWindow.GetBrush(mainWindow.parts.GetGuidLineColor());
 
             int rowCount = h / partH;
             int colCount = w / partW;
@@ -291,8 +290,7 @@ namespace チケットクリエーター
                             if (nKeta == 3) n %= 1000;
                             if (nKeta == 4) n %= 10000;
                             if (nKeta == 5) n %= 100000;
-                            string s = n.ToString();
-                            mainWindow.parts.SetStringData(tab, i, 2, s);
+                            mainWindow.parts.SetStringData(tab, i, 2, n.ToString());
                         }
                         CreateParts(tab, i, nPartsType, SheetClass.MillitoDot(partX), SheetClass.MillitoDot(partY));
                     }
@@ -312,11 +310,11 @@ namespace チケットクリエーター
                 double endX = offsetX + (partW) * colCount;
                 double endY = offsetY + (partH) * rowCount;
 
-                int nSheetHaisen, nNum, nCutMode;
-                mainWindow.parts.GetLabelCutData(0, out nSheetHaisen, out nNum, out nCutMode);
+                int nStyle, nBack, nNum;
+                mainWindow.parts.GetLabelCutData(0, out nStyle, out nBack, out nNum);
                 // Mode 0 draws lines only in the margins, from the grid edge out to the sheet
                 // edge, on every column and row boundary.
-                if (nSheetHaisen == 0)
+                if (nStyle == 0)
                 {
                     double x = offsetX;
                     double y = offsetY + (partH) * rowCount;
@@ -341,7 +339,7 @@ namespace チケットクリエーター
                 }
                 // Mode 1 draws corner marks just outside the grid plus short ticks at each inner
                 // boundary, placed 3 to 9 units beyond the grid.
-                if (nSheetHaisen == 1)
+                if (nStyle == 1)
                 {
                     CreateBorder(startX - 6, startY - 9, 6, 6, 0, 0, 1, 1);
                     CreateBorder(startX - 9, startY - 6, 6, 6, 0, 0, 1, 1);
@@ -368,7 +366,7 @@ namespace チケットクリエーター
                 }
                 // Mode 2 draws 5-unit ticks along the grid edge and small crosses at each inner
                 // cell corner.
-                if (nSheetHaisen == 2)
+                if (nStyle == 2)
                 {
                     double x = offsetX;
                     double y = offsetY;
@@ -409,7 +407,7 @@ namespace チケットクリエーター
                     }
                 }
                 // Mode 3 draws thin dashed lines across the whole sheet on every boundary.
-                if (nSheetHaisen == 3)
+                if (nStyle == 3)
                 {
                     double x = offsetX;
                     CreateLine(x, x, 0, sheetHight, 0.5, 4);
@@ -540,16 +538,16 @@ namespace チケットクリエーター
                 w = new PartsUnit57();
             }
             if (w == null) return;
-            double Left, Top;
+            double left, top;
             double width, height;
-            mainWindow.parts.GetPartsLocation(labelNo, partsNo, out Left, out Top, out width, out height);
+            mainWindow.parts.GetPartsLocation(labelNo, partsNo, out left, out top, out width, out height);
             ((IPartsUnitInterface)w).SetInitial(mainWindow, labelNo, partsNo, partsType);
 
             w.Width = width;
             w.Height = height;
             canvas1.Children.Add(w);
-            w.SetValue(Canvas.LeftProperty, Left + offsetW);
-            w.SetValue(Canvas.TopProperty, Top + offsetH);
+            w.SetValue(Canvas.LeftProperty, left + offsetW);
+            w.SetValue(Canvas.TopProperty, top + offsetH);
             ((IPartsUnitInterface)w).Paint();
         }
         
