@@ -71,7 +71,7 @@ namespace チケットクリエーター
                 mainWindow.parts.SetDoubleData(labelNo, partsNo, 6, 0);
             }
 
-            // A style index from 0 to 3 checks one radio. Any other value leaves all four
+            // A direction from 0 to 3 checks one radio. Any other value leaves all four
             // unchecked.
             int i = mainWindow.parts.GetIntData(labelNo, partsNo, 2);
             if (i == 0)
@@ -110,7 +110,7 @@ namespace チケットクリエーター
             double j = mainWindow.parts.GetDoubleData(labelNo, partsNo, 3);
             slider1.Value = j;
 
-            // The direction index follows the same rule, 0 to 3.
+            // The dash pattern follows the same rule, 0 to 3.
             i = mainWindow.parts.GetIntData(labelNo, partsNo, 4);
             if (i == 0)
             {
@@ -174,7 +174,7 @@ namespace チケットクリエーター
             this.RaiseEvent(routedEvent);
         }
 
-        private void radio_Click(object sender, RoutedEventArgs e)
+        private void radioDirection_Click(object sender, RoutedEventArgs e)
         {
             if (mainWindow == null)
             {
@@ -185,28 +185,28 @@ namespace チケットクリエーター
                 return;
             }
 
-            // If no radio is checked, the style stays 0.
-            int type = 0;
+            // If no radio is checked, the direction stays 0.
+            int direction = 0;
             if (radio1.IsChecked == true)
             {
-                type = 0;
+                direction = 0;
             }
             if (radio2.IsChecked == true)
             {
-                type = 1;
+                direction = 1;
             }
             if (radio3.IsChecked == true)
             {
-                type = 2;
+                direction = 2;
             }
             if (radio4.IsChecked == true)
             {
-                type = 3;
+                direction = 3;
             }
 
-            // Slot 2 holds the style index, slot 4 the direction, slot 3 the width and slot 6 the
-            // thickness, matching SetData.
-            mainWindow.parts.SetIntData(labelNo, partsNo, 2, type);
+            // Slot 2 holds the direction, slot 4 the dash pattern, slot 3 the width and slot 6 the
+            // transparency, matching SetData.
+            mainWindow.parts.SetIntData(labelNo, partsNo, 2, direction);
             EventSet();
         }
 
@@ -228,7 +228,7 @@ namespace チケットクリエーター
 
         }
 
-        private void radio5_Click(object sender, RoutedEventArgs e)
+        private void radioDash_Click(object sender, RoutedEventArgs e)
         {
             if (mainWindow == null)
             {
@@ -239,25 +239,25 @@ namespace チケットクリエーター
                 return;
             }
 
-            int type = 0;
+            int dash = 0;
             if (radio5.IsChecked == true)
             {
-                type = 0;
+                dash = 0;
             }
             if (radio6.IsChecked == true)
             {
-                type = 1;
+                dash = 1;
             }
             if (radio7.IsChecked == true)
             {
-                type = 2;
+                dash = 2;
             }
             if (radio8.IsChecked == true)
             {
-                type = 3;
+                dash = 3;
             }
 
-            mainWindow.parts.SetIntData(labelNo, partsNo, 4, type);
+            mainWindow.parts.SetIntData(labelNo, partsNo, 4, dash);
             EventSet();
         }
 
@@ -277,8 +277,8 @@ namespace チケットクリエーター
                 return;
             }
 
-            double thickness = e.NewValue;
-            mainWindow.parts.SetDoubleData(labelNo, partsNo, 6, thickness);	// 太さ
+            double transparency = e.NewValue;
+            mainWindow.parts.SetDoubleData(labelNo, partsNo, 6, transparency);	// 透明度
             EventSet();	// イベント設定
         }
 

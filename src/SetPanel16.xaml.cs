@@ -170,7 +170,7 @@ namespace チケットクリエーター
                 }
                 catch
                 {
-                    var result2 = MessageBox.Show("有効なイメージファイルではありません\n" +
+                    MessageBox.Show("有効なイメージファイルではありません\n" +
                         "このファイルを画像として表示することができません。", "エラー",
                            MessageBoxButton.OK, MessageBoxImage.Hand);
                     

@@ -330,8 +330,8 @@ namespace チケットクリエーター
             }
 
             // 現在のスライダーの位置取得
-            x = (double)slider1.Value;
-            y = (double)slider2.Value;
+            x = slider1.Value;
+            y = slider2.Value;
 
             // 取得したデータを設定
             mainWindow.parts.SetBrushData(LabelNo, PartsNo, ItemNo, type, color1, color2, x, y, t);
