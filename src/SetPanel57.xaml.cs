@@ -109,14 +109,14 @@ EventManager.RegisterRoutedEvent("ValueChanged", RoutingStrategy.Bubble
             // 一行
             int mojiSuu = 3;
             int startNo = 1;
-            int purefix = 0;
-            mainWindow.parts.GetIntData(LabelNo, PartsNo, 17, out mojiSuu, out startNo, out purefix);
-            // Slot 17 holds digit count, start number and prefix; a digit count outside 2..5 is
+            int format = 0;
+            mainWindow.parts.GetIntData(LabelNo, PartsNo, 17, out mojiSuu, out startNo, out format);
+            // Slot 17 holds digit count, start number and format; a digit count outside 2..5 is
             // shown as 5, matching setText.
             if (mojiSuu < 2 || mojiSuu > 5) mojiSuu = 5;
             slider12.Value = mojiSuu;
             this.startNo.Value = startNo;
-            comboBox1.SelectedIndex = purefix;
+            comboBox1.SelectedIndex = format;
 
 
             // カウント
@@ -431,12 +431,12 @@ EventManager.RegisterRoutedEvent("ValueChanged", RoutingStrategy.Bubble
 
             int mSuu = 3;
             int sNo = 1;
-            int purefix = 0;
-            mainWindow.parts.GetIntData(LabelNo, PartsNo, 17, out mSuu, out sNo, out purefix);
+            int format = 0;
+            mainWindow.parts.GetIntData(LabelNo, PartsNo, 17, out mSuu, out sNo, out format);
             // The start number is cut to its last mojiSuu digits so it fits the new width.
             // Example: 12345 at 3 digits becomes 345.
             if (mojiSuu == 2) sNo %= 100; else if (mojiSuu == 3) sNo %= 1000; else if (mojiSuu == 4) sNo %= 10000; else if (mojiSuu == 5) sNo %= 100000;
-            mainWindow.parts.SetIntData(LabelNo, PartsNo, 17, mojiSuu, sNo, purefix);
+            mainWindow.parts.SetIntData(LabelNo, PartsNo, 17, mojiSuu, sNo, format);
 
             setText();
 
@@ -449,16 +449,16 @@ EventManager.RegisterRoutedEvent("ValueChanged", RoutingStrategy.Bubble
             if (!interrupt) return;
 
 
-            int purefix = comboBox1.SelectedIndex;
+            int format = comboBox1.SelectedIndex;
             // Only indexes 0..4 exist in the combo box; -1 when nothing is selected is stored as
             // 0.
-            if (purefix < 0 || purefix > 4) purefix = 0;
+            if (format < 0 || format > 4) format = 0;
 
             int mSuu = 3;
             int sNo = 1;
             int p = 0;
             mainWindow.parts.GetIntData(LabelNo, PartsNo, 17, out mSuu, out sNo, out p);
-            mainWindow.parts.SetIntData(LabelNo, PartsNo, 17, mSuu, sNo, purefix);
+            mainWindow.parts.SetIntData(LabelNo, PartsNo, 17, mSuu, sNo, format);
 
             EventSet();
         }
@@ -471,8 +471,8 @@ EventManager.RegisterRoutedEvent("ValueChanged", RoutingStrategy.Bubble
         {
             int mSuu = 3;
             int p = 1;
-            int purefix = 0;
-            mainWindow.parts.GetIntData(LabelNo, PartsNo, 17, out mSuu, out p, out purefix);
+            int format = 0;
+            mainWindow.parts.GetIntData(LabelNo, PartsNo, 17, out mSuu, out p, out format);
             if (mSuu < 2 || mSuu > 5) mSuu = 5;
             string NoBaansu = "99999".Substring(0, mSuu);
             textBox1.Text = NoBaansu;
@@ -494,9 +494,9 @@ EventManager.RegisterRoutedEvent("ValueChanged", RoutingStrategy.Bubble
                 val = (int)(this.startNo.Value);
             }
             catch { }
-            int mSuu = 3, p = 1, purefix = 0;
-            mainWindow.parts.GetIntData(LabelNo, PartsNo, 17, out mSuu, out p, out purefix);
-            mainWindow.parts.SetIntData(LabelNo, PartsNo, 17, mSuu, val, purefix);
+            int mSuu = 3, p = 1, format = 0;
+            mainWindow.parts.GetIntData(LabelNo, PartsNo, 17, out mSuu, out p, out format);
+            mainWindow.parts.SetIntData(LabelNo, PartsNo, 17, mSuu, val, format);
         }
     }
 }
