@@ -138,7 +138,7 @@ namespace チケットクリエーター
             {
                 Window_StartUp windowab = new Window_StartUp();
                 windowab.Owner = this;
-                windowab.mainWindw = this;
+                windowab.mainWindow = this;
                 windowab.b範囲内 = true;
                 windowab.ShowDialog();
             }

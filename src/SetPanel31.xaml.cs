@@ -158,7 +158,7 @@ namespace チケットクリエーター
             checkBox1.IsChecked = prn1 == 1;
             checkBox2.IsChecked = prn2 == 1;
             checkBox3.IsChecked = prn3 == 1;
-            font.Fliter(prn1, prn2, prn3, 0);
+            font.Filter(prn1, prn2, prn3, 0);
 
             interrupt = true;
 
@@ -279,7 +279,7 @@ namespace チケットクリエーター
             int p1 = checkBox1.IsChecked == true ? 1 : 0;
             int p2 = checkBox2.IsChecked == true ? 1 : 0;
             int p3 = checkBox3.IsChecked == true ? 1 : 0;
-            font.Fliter(p1, p2, p3, 0);
+            font.Filter(p1, p2, p3, 0);
             mainWindow.parts.SetIntData(LabelNo, PartsNo, 16, p1, p2, p3, 0);
         }
 

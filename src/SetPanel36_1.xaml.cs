@@ -81,7 +81,7 @@ namespace チケットクリエーター
             checkBox2.IsChecked = ck2 == 1 ? true : false;
             checkBox3.IsChecked = ck3 == 1 ? true : false;
             checkBox4.IsChecked = ck4 == 1 ? true : false;
-            font.Fliter(ck1, ck2, ck3, ck4);
+            font.Filter(ck1, ck2, ck3, ck4);
 
             for (int ccou=0;ccou<256;ccou++)
             {
@@ -244,7 +244,7 @@ namespace チケットクリエーター
             if (checkBox2.IsChecked == true) ck2 = 1;
             if (checkBox3.IsChecked == true) ck3 = 1;
             if (checkBox4.IsChecked == true) ck4 = 1;
-            font.Fliter(ck1, ck2, ck3, ck4);
+            font.Filter(ck1, ck2, ck3, ck4);
         }
 
         /// <summary>

@@ -106,7 +106,7 @@ namespace チケットクリエーター
             // Slot 10 stores four flags but the fourth is always forced to 0 before filtering, and
             // CheckBox1_Click also always stores 0 for it.
             t4 = 0;
-            this.font.Fliter(t1, t2, t3, t4);
+            this.font.Filter(t1, t2, t3, t4);
             double m = this.mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 9);
             this.slider23.Value = m;
 
@@ -289,7 +289,7 @@ namespace チケットクリエーター
                 value3 = 1;
             }
             value4 = 0;
-            this.font.Fliter(value1, value2, value3, 0);
+            this.font.Filter(value1, value2, value3, 0);
             this.mainWindow.parts.SetIntData(LabelNo, PartsNo, 10, value1, value2, value3, value4);
         }
 

@@ -136,7 +136,7 @@ namespace チケットクリエーター
 
             // The font list is filtered with the same flags before the user can change them.
             // CheckBox1_Click repeats this filter.
-            font.Fliter(i0, i1, i2,0);
+            font.Filter(i0, i1, i2,0);
 
             double d = mainWindow.parts.GetDoubleData(LabelNo, PartsNo, 9);
             slider23.Value = d;
@@ -317,7 +317,7 @@ namespace チケットクリエーター
             }
             i3 = 0;
 
-            font.Fliter(i0, i1, i2,0);
+            font.Filter(i0, i1, i2,0);
 
             // This handler stores the flags but never calls EventSet, so listeners are not
             // notified when only these boxes change.

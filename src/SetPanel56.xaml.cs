@@ -250,7 +250,7 @@ namespace チケットクリエーター
             // checkBox3 is always shown unchecked and underline is passed through as read;
             // CheckBox1_Click always stores underline as 0.
             this.checkBox3.IsChecked = false;
-            this.font.Fliter(bold, italic, underline, 0);
+            this.font.Filter(bold, italic, underline, 0);
 
             //--------------------------
             //---座標
@@ -399,7 +399,7 @@ namespace チケットクリエーター
             if (checkBox2.IsChecked == true) { italic = 1; }
             // The font list is filtered to the chosen style; no EventSet is raised here, unlike
             // the other handlers.
-            this.font.Fliter(bold, italic, underline, 0);
+            this.font.Filter(bold, italic, underline, 0);
             mainWindow.parts.SetIntData(LabelNo, PartsNo, 16, bold, italic, underline);
         }
 

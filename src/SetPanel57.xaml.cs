@@ -192,7 +192,7 @@ EventManager.RegisterRoutedEvent("ValueChanged", RoutingStrategy.Bubble
             checkBox1.IsChecked = prn1 == 1;
             checkBox2.IsChecked = prn2 == 1;
             checkBox3.IsChecked = prn3 == 1;
-            font.Fliter(prn1, prn2, prn3, 0);
+            font.Filter(prn1, prn2, prn3, 0);
 
 
             // Handlers are re-armed only after every control has been loaded; setText and EventSet
@@ -323,7 +323,7 @@ EventManager.RegisterRoutedEvent("ValueChanged", RoutingStrategy.Bubble
             if (checkBox3.IsChecked == true) p3 = 1;
             // The fourth print flag is always stored as 0.
             p4 = 0;
-            font.Fliter(p1, p2, p3, p4);
+            font.Filter(p1, p2, p3, p4);
             mainWindow.parts.SetIntData(LabelNo, PartsNo, 16, p1, p2, p3, p4);
         }
 

@@ -13,10 +13,10 @@ namespace チケットクリエーター
     public partial class UserFontComboBox : UserControl
     {
         /// <summary>
-        /// The main window must be set through SetInitial before Fliter or SelectIndex run, because
+        /// The main window must be set through SetInitial before Filter or SelectIndex run, because
         /// both reach its iFont through this field.
         /// </summary>
-        public MainWindow mainWindw;
+        public MainWindow mainWindow;
         SortableCollection fontList;
         ObservableCollection<FontDataInfo> fList { get; set; }
         public Uri fontUri = null;
@@ -55,11 +55,11 @@ namespace チケットクリエーター
         /// </summary>
         public void SetInitial(object main)
         {
-            this.mainWindw = (MainWindow)main;
+            this.mainWindow = (MainWindow)main;
             interrupt = false;
             try
             {
-                mainWindw.iFont.Filter(0, 0, 0, 0, ref fontList);
+                mainWindow.iFont.Filter(0, 0, 0, 0, ref fontList);
                 comboBox1.ItemsSource = fontList;
                 comboBox1.Items.Refresh();
             }
@@ -70,14 +70,14 @@ namespace チケットクリエーター
         /// Keeps the current font name across a re-filter so the same face is selected again if it
         /// survives the filter; it does nothing when nothing is selected.
         /// </summary>
-        public void Fliter(int f1, int f2, int f3, int f4)
+        public void Filter(int f1, int f2, int f3, int f4)
         {
             int index = comboBox1.SelectedIndex;
             if (index == -1) { return; }
             try
             {
                 string fName = ((FontDataInfo)comboBox1.Items[index]).Name;
-                mainWindw.iFont.Filter(f1, f2, f3, f4, ref fontList);
+                mainWindow.iFont.Filter(f1, f2, f3, f4, ref fontList);
                 comboBox1.ItemsSource = fontList;
                 comboBox1.Items.Refresh();
                 SelectIndex(fName);
@@ -127,10 +127,9 @@ namespace チケットクリエーター
             if (index == -1) { return; }
             try
             {
-                FontDataInfo info = (FontDataInfo)comboBox1.Items[index];
                 string fName = ((FontDataInfo)comboBox1.Items[index]).Name;
                 Typeface tface = new Typeface(fName);
-                GlyphTypeface gFace = new GlyphTypeface();
+                GlyphTypeface gFace;
                 if (!tface.TryGetGlyphTypeface(out gFace))
                 {
                     return;

@@ -556,7 +556,7 @@ namespace チケットクリエーター
     public partial class Window_StartUp : Window
     {
         public bool b範囲内;
-        public MainWindow mainWindw;
+        public MainWindow mainWindow;
 
         public Window_StartUp()
         {
