@@ -132,7 +132,7 @@ namespace チケットクリエーター
             // Slot 4 set to nonzero means the symbol is fitted to its frame. In that mode the size
             // slider is disabled and the width/height boxes are enabled; zero gives the opposite.
             // CheckBox0_Click applies the same rule.
-            checkBox0.IsChecked = iDa == 0 ? false : true;
+            checkBox0.IsChecked = iDa != 0;
             if (iDa==0)
             {
                 slider1.IsEnabled = true;

@@ -77,10 +77,10 @@ namespace チケットクリエーター
             font.SelectIndex(fontName);
 
 
-            checkBox1.IsChecked = ck1 == 1 ? true : false;
-            checkBox2.IsChecked = ck2 == 1 ? true : false;
-            checkBox3.IsChecked = ck3 == 1 ? true : false;
-            checkBox4.IsChecked = ck4 == 1 ? true : false;
+            checkBox1.IsChecked = ck1 == 1;
+            checkBox2.IsChecked = ck2 == 1;
+            checkBox3.IsChecked = ck3 == 1;
+            checkBox4.IsChecked = ck4 == 1;
             font.Filter(ck1, ck2, ck3, ck4);
 
             for (int ccou=0;ccou<256;ccou++)
